@@ -1,0 +1,141 @@
+using System;
+using LitJson;
+using PreviewLabs;
+using UnityEngine;
+using PlayerPrefs = PreviewLabs.PlayerPrefs;
+
+public class LevelSelectionController : MonoBehaviour
+{
+	private static int m_levels = 30;
+
+	public AudioClip m_buttonAudioClip;
+
+	public GameObject m_levelButtonPrefab;
+
+	private void Start()
+	{
+		float num = -1.9f;
+		float num2 = 1.9f;
+		float num3 = 4.3f;
+		float num4 = 0.9f;
+		for (int i = 0; i < m_levels; i++)
+		{
+			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_levelButtonPrefab, new Vector3(num, num3, -1f), m_levelButtonPrefab.transform.rotation);
+			TextMesh component = gameObject.transform.Find("Text").gameObject.GetComponent<TextMesh>();
+			component.text = string.Empty + (i + 1);
+			gameObject.name = component.text;
+			num += num2;
+			if (num > 1.9f)
+			{
+				num = -1.9f;
+				num3 -= num4;
+			}
+		}
+	}
+
+	private void Update()
+	{
+		HandleTouchActions();
+	}
+
+	private void HandleTouchActions()
+	{
+		if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
+		{
+			for (int i = 0; i < Input.touchCount; i++)
+			{
+				if (Input.GetTouch(i).phase == TouchPhase.Began)
+				{
+					TouchDownAt(Input.GetTouch(i).position);
+				}
+				if (Input.GetTouch(i).phase == TouchPhase.Ended)
+				{
+					TouchUpAt(Input.GetTouch(i).position);
+				}
+				if (Input.GetTouch(i).phase == TouchPhase.Canceled)
+				{
+					TouchCanceled(Input.GetTouch(i).position);
+				}
+			}
+		}
+		else
+		{
+			if (Input.GetMouseButtonDown(0))
+			{
+				TouchDownAt(Input.mousePosition);
+			}
+			if (Input.GetMouseButtonUp(0))
+			{
+				TouchUpAt(Input.mousePosition);
+			}
+		}
+	}
+
+	private void TouchDownAt(Vector3 position)
+	{
+		Ray ray = Camera.main.ScreenPointToRay(position);
+		RaycastHit hitInfo;
+		if (Physics.Raycast(ray, out hitInfo, 1000f) && hitInfo.transform.tag == "Button")
+		{
+			if (SoundManager.IsSoundEnabled())
+			{
+				AudioSource.PlayClipAtPoint(m_buttonAudioClip, new Vector3(0f, 0f, Camera.main.transform.position.z));
+			}
+			GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
+			for (int i = 0; i < array.Length; i++)
+			{
+				if (hitInfo.transform.name == array[i].name)
+				{
+					array[i].GetComponent<ButtonState>().TouchDown();
+					break;
+				}
+			}
+		}
+	}
+
+	private void TouchMovedAt(Vector3 position)
+	{
+		Ray ray = Camera.main.ScreenPointToRay(position);
+		RaycastHit hitInfo;
+		if (Physics.Raycast(ray, out hitInfo, 1000f))
+		{
+		}
+	}
+
+	private void TouchUpAt(Vector3 position)
+	{
+		Ray ray = Camera.main.ScreenPointToRay(position);
+		RaycastHit hitInfo;
+		if (Physics.Raycast(ray, out hitInfo, 1000f) && hitInfo.transform.tag == "Button" && hitInfo.transform.GetComponent<ButtonState>().m_bPressed)
+		{
+			int num;
+			int.TryParse(hitInfo.transform.name, out num);
+			if (num > 0)
+			{
+				PlayerPrefs.SetInt("CurrentLevel", num);
+				PlayerPrefs.Flush();
+				Application.LoadLevel("GamePlay");
+			}
+			if (hitInfo.transform.name == "RetryButton")
+			{
+				Application.LoadLevel("GamePlay");
+			}
+		}
+		GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i].GetComponent<ButtonState>().TouchUp();
+			break;
+		}
+	}
+
+	private void TouchCanceled(Vector3 position)
+	{
+		GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
+		for (int i = 0; i < array.Length; i++)
+		{
+			array[i].GetComponent<ButtonState>().TouchUp();
+			break;
+		}
+	}
+}

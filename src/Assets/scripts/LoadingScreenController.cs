@@ -1,0 +1,13 @@
+using LitJson;
+using UnityEngine;
+
+public class LoadingScreenController : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}
