@@ -9,7 +9,7 @@ public class LevelCompletedScreenController : MonoBehaviour
 
 	public GameObject m_freeHintsScreenPrefab;
 
-	private FennoLix m_customAds;
+	private TGCustomAds m_customAds;
 	private int m_nextscreen;
 
 	private bool m_bPause=false;
@@ -18,8 +18,8 @@ public class LevelCompletedScreenController : MonoBehaviour
     void Start()
     {
 		// Custom Ads
-		GameObject obj = GameObject.FindGameObjectWithTag("FennoLix");
-		m_customAds = obj == null ? null : obj.GetComponent<FennoLix>();
+		GameObject obj = GameObject.FindGameObjectWithTag("TGCustomAds");
+		m_customAds = obj == null ? null : obj.GetComponent<TGCustomAds>();
 		if(m_customAds != null)
 		{
 			m_customAds.SetDelegate(gameObject);
@@ -243,16 +243,16 @@ public class LevelCompletedScreenController : MonoBehaviour
 		}
 	}
 
-	public void OnCustomFullScreenAdsAvailableFromFennoLix()
+	public void OnCustomFullScreenAdsAvailableFromTGCustomAds()
 	{
 	}
 
-	public void OnCustomCustomFullScreenAdsStartedFromFennoLix()
+	public void OnCustomCustomFullScreenAdsStartedFromTGCustomAds()
 	{
 		m_bPause = true;
 	}
 
-	public void OnCustomCustomFullScreenAdsClosedFromFennoLix()
+	public void OnCustomCustomFullScreenAdsClosedFromTGCustomAds()
 	{
 		m_bPause = false;
 	}

@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 using PreviewLabs;
 using UnityEngine;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;

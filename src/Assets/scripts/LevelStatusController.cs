@@ -1,4 +1,3 @@
-using LitJson;
 using PreviewLabs;
 using UnityEngine;
 using PlayerPrefs = PreviewLabs.PlayerPrefs;

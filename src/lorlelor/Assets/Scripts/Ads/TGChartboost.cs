@@ -10,6 +10,10 @@ public class TGChartboost : MonoBehaviour {
 	}
 
 	public void Initialize() {
+		Chartboost.didCacheInterstitial += didCacheInterstitial;
+		Chartboost.didCloseInterstitial += didCloseInterstitial;
+		Chartboost.cacheInterstitial(CBLocation.Default);
+		m_bInitialized = true;
 	}
 	
 	public bool IsAdsReady() {

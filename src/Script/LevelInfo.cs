@@ -1,0 +1,4 @@
+// A level being played
+public interface LevelInfo
+{
+}
