@@ -290,6 +290,7 @@ public class GameController : MonoBehaviour, LevelInfo
 			m_stageCreationLevel = 0;
 			m_stageCreationTM.text = "Stage Completed : " + m_stageCreationLevel;
 			m_elementHolder4LevelCreation.GetComponent<ElementsHolder>().Initialize(m_bEnableDirSpheres);
+			m_bPause = false;
 		}
 		else
 		{
@@ -310,6 +311,18 @@ public class GameController : MonoBehaviour, LevelInfo
 			if (PreviewLabs.PlayerPrefs.GetBool("MultiPlayerGame", false))
 			{
 				m_multiPlayerRoomId = PreviewLabs.PlayerPrefs.GetString("MultiPlayerRoomId", string.Empty);
+				PreviewLabs.PlayerPrefs.SetBool("MultiPlayerGame", false);
+				PreviewLabs.PlayerPrefs.SetFloat("MyDuration", 0.0f);
+				PreviewLabs.PlayerPrefs.SetFloat("OpponentDuration", 0.0f);
+				PreviewLabs.PlayerPrefs.Flush();
+				
+				bSinglePlayerGame = false;
+				m_bMultiPlayerMode = true;
+				m_multiPlayerIcons.gameObject.SetActive(true);
+				m_LevelText.gameObject.SetActive(false);
+				m_pleaseWaitTM.gameObject.SetActive(true);
+				MPServices.Instance.SetDelegateClass(name);
+				StartMultiPlayerGameMessaging();
 			}
 			
 			// start single player
@@ -360,7 +373,7 @@ public class GameController : MonoBehaviour, LevelInfo
 	// Update is called once per frame
 	void Update()
 	{
-		if (m_bPause || m_bGameOver)
+		if (m_bPause || m_bGameOver || m_pleaseWaitTM.gameObject.activeSelf)
 		{
 			return;
 		}
@@ -378,6 +391,7 @@ public class GameController : MonoBehaviour, LevelInfo
 				if (m_CurrentLevel > LevelsCompletedInPack)
 				{
 					PreviewLabs.PlayerPrefs.SetInt("LevelsCompletedInPack" + m_levelsPack, m_CurrentLevel);
+					PreviewLabs.PlayerPrefs.SetBool("NewLevelUnlocked", true);
 					PreviewLabs.PlayerPrefs.Flush();
 					
 					// on each 5th level get an auto solve
@@ -567,10 +581,9 @@ public class GameController : MonoBehaviour, LevelInfo
 				else
 				{
 					// if tapped on the next sphere to occupy, then return
-					Debug.Log(m_nextDirectionalSphere.transform.parent.name);
 					Debug.Log(hit.transform.name);
 					
-					if (m_nextDirectionalSphere.transform.parent.name != hit.transform.name)
+					if (m_bCreateLevel || m_nextDirectionalSphere.transform.parent.name != hit.transform.name)
 					{
 						// during gameplay of a level
 						Tile tileType = hit.transform.gameObject.GetComponent<Tile>();
@@ -1068,7 +1081,7 @@ public class GameController : MonoBehaviour, LevelInfo
 	
 	private void UpdatePlayerPath()
 	{
-		if (m_bPause)
+		if (m_bPause || m_bCreateLevel)
 		{
 			return;
 		}
@@ -1383,7 +1396,10 @@ public class GameController : MonoBehaviour, LevelInfo
 				MPServices.Instance.PassMessageData(m_multiPlayerRoomId, MultiPlayerMessages.GetGameStartMessage
 						(m_gamePingNumber, newLevelNumber, newLevelPack));
 				UpdateDebugMessageList("Start LevelNumber : " + newLevelNumber + " PackNumber: " + newLevelPack);
-				LoadLevel(newLevelNumber, newLevelPack);
+				if (LoadLevel(newLevelNumber, newLevelPack))
+				{
+					m_pleaseWaitTM.gameObject.SetActive(false);
+				}
 				
 				m_gameStartTime = Time.time;
 			}
@@ -1399,7 +1415,10 @@ public class GameController : MonoBehaviour, LevelInfo
 		if (pingNumber == m_gamePingNumber)
 		{
 			UpdateDebugMessageList("Recieved LevelNumber : " + levelNumber + " PackNumber: " + packNumber);
-			LoadLevel(levelNumber, packNumber);
+			if (LoadLevel(levelNumber, packNumber))
+			{
+				m_pleaseWaitTM.gameObject.SetActive(false);
+			}
 			
 			m_gameStartTime = Time.time;
 		}
@@ -1903,6 +1922,17 @@ public class GameController : MonoBehaviour, LevelInfo
 		if (SoundManager.IsSoundEnabled())
 		{
 			AudioSource.PlayClipAtPoint(m_levelCompletedAudioClip, new Vector3(0, 0, Camera.main.transform.position.z));
+		}
+		
+		if (m_bMultiPlayerMode)
+		{
+			m_gameCompletedTime = Time.time;
+			PreviewLabs.PlayerPrefs.SetFloat("MyDuration", m_gameCompletedTime - m_gameStartTime);
+			PreviewLabs.PlayerPrefs.Flush();
+			MPServices.Instance.PassMessageData(m_multiPlayerRoomId, MultiPlayerMessages.GetGameCompletedMessage
+					(m_gamePingNumber, m_gameCompletedTime - m_gameStartTime));
+			Instantiate(m_multiPlayerLevelCompletedPrefab, m_multiPlayerLevelCompletedPrefab.transform.position, m_multiPlayerLevelCompletedPrefab.transform.rotation);
+			return;
 		}
 		
 		Instantiate(m_LevelCompletedScreen, m_LevelCompletedScreen.transform.position, m_LevelCompletedScreen.transform.rotation);

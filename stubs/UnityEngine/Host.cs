@@ -103,12 +103,6 @@ namespace UnityEngine
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
 
-			foreach (Timed later in s_later.FindAll(l => l.m_frame < FrameCount))
-			{
-				s_later.Remove(later);
-				Guard(later.m_action);
-			}
-
 			List<Behaviour> behaviours = new List<Behaviour>();
 			foreach (GameObject go in Live())
 			{
@@ -130,6 +124,11 @@ namespace UnityEngine
 				if (b.m_started && IsLive(b)) Call(b, "Update", null);
 			}
 
+			foreach (Timed later in s_later.FindAll(l => l.m_frame < FrameCount))
+			{
+				s_later.Remove(later);
+				Guard(later.m_action);
+			}
 			RunInvokes();
 			RunRoutines();
 			MoveBodies(deltaTime);
@@ -149,7 +148,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static List<GameObject> Live()
+		public static List<GameObject> Live()
 		{
 			return s_objects.FindAll(go => go.activeInHierarchy);
 		}
@@ -174,6 +173,7 @@ namespace UnityEngine
 
 		internal static void ActivationChanged(GameObject root, List<Behaviour> before)
 		{
+			if (s_building) return;
 			foreach (Behaviour b in before)
 			{
 				if (!IsLive(b)) Call(b, "OnDisable", null);
@@ -382,7 +382,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || (!f.IsPublic && t.Namespace != "UnityEngine")) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || (!f.IsPublic && t.Namespace != "UnityEngine")) continue;
 					object value = f.GetValue(source);
 					Array array = value as Array;
 					if (array != null && typeof(Object).IsAssignableFrom(array.GetType().GetElementType()))

@@ -111,7 +111,7 @@ public class LevelSelectionController : MonoBehaviour
 			int.TryParse(hitInfo.transform.name, out num);
 			if (num > 0)
 			{
-				PlayerPrefs.SetInt("CurrentLevel", num);
+				PlayerPrefs.SetInt("selectedlevel", num);
 				PlayerPrefs.Flush();
 				Application.LoadLevel("GamePlay");
 			}

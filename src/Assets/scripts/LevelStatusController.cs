@@ -129,7 +129,7 @@ public class LevelStatusController : MonoBehaviour
 				}
 				if (hitInfo.transform.name == "NextButton")
 				{
-					int @int = PlayerPrefs.GetInt("CurrentLevel", 1);
+					int @int = PlayerPrefs.GetInt("selectedlevel", 1);
 					@int++;
 					if (@int > 20)
 					{
@@ -137,7 +137,7 @@ public class LevelStatusController : MonoBehaviour
 						Application.LoadLevel("LevelSelection");
 						return;
 					}
-					PlayerPrefs.SetInt("CurrentLevel", @int);
+					PlayerPrefs.SetInt("selectedlevel", @int);
 					PlayerPrefs.Flush();
 					Application.LoadLevel("GamePlay");
 					return;
