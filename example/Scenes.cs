@@ -114,6 +114,8 @@ public static class Scenes
 		FullScreenAdController full = Add<FullScreenAdController>(Make("FullScreenAd", null, At(-100, 0, 2)));
 		full.m_imageGO = Button("FullScreenAdImageButton", full.transform, -100, 0, 2);
 		Button("CloseButton", full.transform, -97.5f, 4, 2);
+		Vector3 backdrop = At(-100, 0, 2);
+		Quad("Backdrop", full.transform, s_flat ? backdrop - Vector3.up : backdrop + Vector3.forward, 8, 12);
 		GameObject go = Make("TGCustomAds", null, At(0, 0, 0), "TGCustomAds");
 		TGCustomAds ads = go.AddComponent<TGCustomAds>();
 		go.AddComponent<TGChartboost>();
@@ -339,6 +341,7 @@ public static class Scenes
 		game.m_LevelText = Text("LevelText", null, -2.5f, 5.2f);
 		game.m_LevelTextShadow = Text("LevelTextShadow", null, -2.5f, 5.2f);
 		game.m_pleaseWaitTM = Text("PleaseWait", null, 0, 5.2f);
+		game.m_pleaseWaitTM.text = "Please wait";
 		game.m_debugMessageTM = DebugText();
 		game.m_timeoutTM = Text("Timeout", null, 2.5f, 4.6f);
 		game.m_timeoutShadowTM = Text("TimeoutShadow", null, 2.5f, 4.6f);

@@ -320,6 +320,7 @@ public class GameController : MonoBehaviour, LevelInfo
 				m_bMultiPlayerMode = true;
 				m_multiPlayerIcons.gameObject.SetActive(true);
 				m_LevelText.gameObject.SetActive(false);
+				m_LevelTextShadow.gameObject.SetActive(false);
 				m_pleaseWaitTM.gameObject.SetActive(true);
 				MPServices.Instance.SetDelegateClass(name);
 				StartMultiPlayerGameMessaging();

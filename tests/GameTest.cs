@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts the game as a new user would: a fresh engine and an empty data folder
+public abstract class GameTest : IDisposable
+{
+	protected GameTest()
+	{
+		Host.Reset();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "RollMeTests", Guid.NewGuid().ToString("N"));
+	}
+
+	public void Dispose()
+	{
+		if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+	}
+
+	// the game started again on the same data
+	protected static void Restart(string scene)
+	{
+		Host.Reset();
+		Player.Start(scene);
+	}
+
+	protected static void Prefs(string key, object value)
+	{
+		if (value is int) PreviewLabs.PlayerPrefs.SetInt(key, (int)value);
+		else if (value is bool) PreviewLabs.PlayerPrefs.SetBool(key, (bool)value);
+		else PreviewLabs.PlayerPrefs.SetString(key, (string)value);
+		PreviewLabs.PlayerPrefs.Flush();
+	}
+
+	protected static bool Shown(string screen)
+	{
+		return Player.Find(screen + "(Clone)") != null;
+	}
+
+	protected static bool Logged(string line)
+	{
+		return Host.Log.Contains(line);
+	}
+
+	protected static string Sent(string prefix)
+	{
+		return Host.Log.LastOrDefault(line => line.StartsWith("MPServices: PassMessageData room1 " + prefix));
+	}
+
+	// the name of the tile standing on the grid cell at row, col
+	protected static string TileAt(int row, int col)
+	{
+		GameObject tile = Player.Objects(go => go.tag == "Tile" && !go.GetComponent<Tile>().m_bHolderElement && go.name.StartsWith("Tile_"))
+			.FirstOrDefault(go => Vector3.Distance(go.transform.position, new Vector3(-2.1f + 1.4f * col, 0.2f, 2.1f - 1.4f * row)) < 0.01f);
+		return tile == null ? null : tile.name;
+	}
+
+	protected static void SolveLevel1()
+	{
+		Player.Swipe(TileAt(1, 1), "north");
+		Host.Run(7);
+	}
+
+	// GamePlay as a race in room1, the opponent started the level with the start message
+	protected static void StartRace(string opponentRandomNumber)
+	{
+		Prefs("MultiPlayerGame", true);
+		Prefs("MultiPlayerRoomId", "room1");
+		Player.Start("GamePlay");
+		Player.Send("GameController", "OnTGGPGMessageRecieved", "0::0");
+		Player.Send("GameController", "OnTGGPGMessageRecieved", "1::0::" + opponentRandomNumber);
+	}
+}

@@ -1,0 +1,213 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests : GameTest
+{
+	[Fact]
+	public void SwipesSolveTheLevelButNotOntoATileOrOfTheTileTheBallHeadsTo()
+	{
+		Player.Start("GamePlay");
+		Assert.Equal("Level: 1", Player.Text("LevelText"));
+		string end = TileAt(0, 3), side = TileAt(0, 2);
+		Player.Swipe(side, "east");
+		Assert.Equal(side, TileAt(0, 2));
+		Assert.Equal(end, TileAt(0, 3));
+		string moving = TileAt(1, 1);
+		Player.Swipe(moving, "north");
+		Assert.Equal(moving, TileAt(0, 1));
+		Host.Run(2.8f);
+		Assert.InRange(Player.Find("Ball").transform.position.x, -1.4f, 0);
+		Player.Swipe(moving, "south");
+		Assert.Equal(moving, TileAt(0, 1));
+		Host.Run(4);
+		Assert.True(Shown("LevelCompletedScreen"));
+		Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("LevelsCompletedInPack1"));
+
+		Restart("LevelSelection");
+		Assert.Equal("m_incompleteImage", Player.Find("Button2").renderer.material.mainTexture.name);
+		Assert.Equal("m_lockedImage", Player.Find("Button3").renderer.material.mainTexture.name);
+	}
+
+	[Fact]
+	public void WithoutASwipeTheAlarmRunsAtTimeOutAndTheLevelFails()
+	{
+		Player.Start("GamePlay");
+		Host.Run(2);
+		SpriteSheetAnimation alarm = Player.Find("Alarm").GetComponent<SpriteSheetAnimation>();
+		Assert.True(alarm.enableAnimation);
+		Assert.True(Logged("Audio clip: m_AlarmAudioClip"));
+		Host.Run(2);
+		Assert.False(alarm.enableAnimation);
+		Assert.True(Shown("LevelFailedScreen"));
+		Assert.False(Shown("LevelCompletedScreen"));
+	}
+
+	[Fact]
+	public void PauseStopsTheBallAndCloseOrOkResumesIt()
+	{
+		Prefs("ShowHelp", 1);
+		Player.Start("GamePlay");
+		Host.Run(3);
+		Assert.Equal(string.Empty, Player.Text("Timeout"));
+		Player.Tap("OkButton");
+		Host.Run(2.2f);
+		Transform ball = Player.Find("Ball").transform;
+		Player.Tap("PauseButton");
+		Vector3 paused = ball.position;
+		Host.Run(1);
+		Assert.Equal(paused, ball.position);
+		Player.Tap("CloseButton");
+		Host.Run(0.1f);
+		Assert.NotEqual(paused, ball.position);
+	}
+
+	[Fact]
+	public void AutoSolveSpendsACreditAndTheReloadedLevelCompletes()
+	{
+		Player.Start("GamePlay");
+		Assert.Equal("5", Player.Text("Autoplay"));
+		Player.Tap("StageSButton");
+		Host.Run(7);
+		Assert.Equal("4", Player.Text("Autoplay"));
+		Assert.True(Shown("LevelCompletedScreen"));
+		Assert.NotNull(TileAt(0, 1));
+	}
+
+	[Fact]
+	public void EditorWritesPlacedTilesAndSlidesThatPlayBackAsALevel()
+	{
+		Player.Start(Scenes.LevelEditor);
+		Player.Drag("kStartEast(Clone)", "Cell_0_0");
+		Player.Drag("kHorizontalTile(Clone)", "Cell_0_1");
+		Player.Drag("kHorizontalTile(Clone)", "Cell_0_1");
+		Player.Drag("kHorizontalTile(Clone)", "Cell_0_2");
+		Player.Drag("kEndEast(Clone)", "Cell_0_3");
+		Player.Tap("Stage1Button");
+		Player.Tap("Stage2Button");
+		Player.Swipe(TileAt(0, 1), "south");
+		Player.Swipe(TileAt(0, 2), "south");
+		Player.Tap("Stage3Button");
+		string file = Path.Combine(Application.persistentDataPath, "Level1.txt");
+		Assert.Equal(":Tile:17,0,0:Tile:2,1,1:Tile:2,1,2:Tile:21,0,3:NextInfo::Slide:0,1,1,1:Slide:0,2,1,2", File.ReadAllText(file));
+		Player.Tap("StageRButton");
+		Host.Run(0.1f);
+		Assert.Null(TileAt(0, 0));
+
+		string level = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Pack1", "Level99.txt");
+		File.Copy(file, level, true);
+		try
+		{
+			Prefs("selectedlevel", 99);
+			Restart("GamePlay");
+			Player.Tap("StageSButton");
+			Host.Run(8);
+			Assert.True(Shown("LevelCompletedScreen"));
+		}
+		finally
+		{
+			File.Delete(level);
+		}
+	}
+
+	[Fact]
+	public void LevelCompletedNextPlaysTheNextLevelAndEverySecondUnlockGivesAHint()
+	{
+		Prefs("selectedlevel", 1);
+		Player.Start("GamePlay");
+		SolveLevel1();
+		Host.Run(1);
+		Assert.False(Shown("FreeHintsScreen"));
+		Player.Tap("NextButton");
+		Host.Run(0.1f);
+		Assert.Equal("Level: 2", Player.Text("LevelText"));
+		Player.Swipe(TileAt(2, 1), "east");
+		Player.Swipe(TileAt(0, 1), "south");
+		Host.Run(12);
+		Assert.True(Shown("FreeHintsScreen"));
+		Assert.Equal("Hints: 1", Player.Text("TotalHints"));
+		Player.Key(KeyCode.Escape);
+		Assert.Equal("LevelSelection", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void FreeHintsDialogLeavesAfterFiveSeconds()
+	{
+		Prefs("MySinglePlayerGamePlayed", 1);
+		Player.Start("GamePlay");
+		Player.Swipe(TileAt(1, 1), "north");
+		while (!Shown("FreeHintsScreen")) Host.Frame(Player.FrameTime);
+		Assert.Equal("2 games", Player.Text("Reason2"));
+		Host.Run(4.9f);
+		Assert.False(Logged("Animation Dialog: FreeHintsScreenAnimation2"));
+		Host.Run(0.2f);
+		Assert.True(Logged("Animation Dialog: FreeHintsScreenAnimation2"));
+	}
+
+	[Fact]
+	public void ShortScreensReplayGoToTheMenuAndToTheNextLevel()
+	{
+		Player.Start("GamePlay");
+		Host.Run(5);
+		Player.Tap("ReplayButton");
+		Assert.Equal("GamePlay", Application.loadedLevelName);
+		Assert.False(Shown("LevelFailedScreen"));
+		Host.Run(5);
+		Player.Tap("MenuButton");
+		Assert.Equal("Menu", Application.loadedLevelName);
+
+		StartRace("5000");
+		Player.Send("GameController", "OnTGGPGMessageRecieved", "2::0::1::1");
+		Host.Run(5);
+		Assert.True(Shown("LevelStatusScreen"));
+		Player.Tap("NextButton");
+		Assert.Equal(2, PreviewLabs.PlayerPrefs.GetInt("selectedlevel"));
+		Assert.Equal("GamePlay", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void BallEnteringTheKillZoneFailsTheLevel()
+	{
+		Player.Start("GamePlay");
+		GameObject ball = Player.Find("Ball");
+		ball.rigidbody.velocity = new Vector3(0, 0, 2);
+		Host.Run(0.8f);
+		Assert.True(Shown("LevelFailedScreen"));
+	}
+
+	[Fact]
+	public void PathFollowsTheDoorsOfEachTileInEitherDirection()
+	{
+		Prefs("selectedlevel", 2);
+		Player.Start("GamePlay");
+		Player.Swipe(TileAt(2, 1), "east");
+		Host.Run(12);
+		Assert.True(Shown("LevelFailedScreen"));
+		Restart("GamePlay");
+		Player.Swipe(TileAt(2, 1), "east");
+		Player.Swipe(TileAt(0, 1), "south");
+		Host.Run(12);
+		Assert.True(Shown("LevelCompletedScreen"));
+		Prefs("selectedlevel", 3);
+		Restart("GamePlay");
+		Player.Tap("StageSButton");
+		Host.Run(10);
+		Assert.True(Shown("LevelCompletedScreen"));
+	}
+
+	[Fact]
+	public void PlayerPrefsKeepWhatWasFlushedAcrossARestart()
+	{
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		PreviewLabs.PlayerPrefs.SetFloat("MyDuration", 12.5f);
+		PreviewLabs.PlayerPrefs.SetString("MultiPlayerRoomId", "room\t1");
+		PreviewLabs.PlayerPrefs.Flush();
+		PreviewLabs.PlayerPrefs.SetInt("Wins", 3);
+		Host.Reset();
+		Assert.Equal(12.5f, PreviewLabs.PlayerPrefs.GetFloat("MyDuration", 0));
+		Assert.Equal("room\t1", PreviewLabs.PlayerPrefs.GetString("MultiPlayerRoomId", string.Empty));
+		Assert.Equal(0, PreviewLabs.PlayerPrefs.GetInt("Wins"));
+		Assert.Equal(7, PreviewLabs.PlayerPrefs.GetInt("Wins", 7));
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+	}
+}
