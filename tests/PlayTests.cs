@@ -136,7 +136,7 @@ public class PlayTests : GameTest
 		Prefs("MySinglePlayerGamePlayed", 1);
 		Player.Start("GamePlay");
 		Player.Swipe(TileAt(1, 1), "north");
-		while (!Shown("FreeHintsScreen")) Host.Frame(Player.FrameTime);
+		for (int frame = 0; frame < 600 && !Shown("FreeHintsScreen"); frame++) Host.Frame(Player.FrameTime);
 		Assert.Equal("2 games", Player.Text("Reason2"));
 		Host.Run(4.9f);
 		Assert.False(Logged("Animation Dialog: FreeHintsScreenAnimation2"));

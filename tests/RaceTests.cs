@@ -31,6 +31,7 @@ public class RaceTests : GameTest
 	public void RaceExchangesPingRandomNumberStartAndCompletedTime()
 	{
 		StartRace("5000");
+		Assert.NotNull(Sent("0::0"));
 		Assert.NotNull(Sent("1::0::"));
 		Assert.Null(Sent("2::0::"));
 		Assert.Null(TileAt(0, 0));
