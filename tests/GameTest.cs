@@ -73,4 +73,13 @@ public abstract class GameTest : IDisposable
 		Player.Send("GameController", "OnTGGPGMessageRecieved", "0::0");
 		Player.Send("GameController", "OnTGGPGMessageRecieved", "1::0::" + opponentRandomNumber);
 	}
+
+	// a race on level 1 solved, then the opponent's completed time
+	protected static void RaceLevel1(string opponentSeconds)
+	{
+		StartRace("5000");
+		Player.Send("GameController", "OnTGGPGMessageRecieved", "2::0::1::1");
+		SolveLevel1();
+		Player.Send("GameController", "OnTGGPGMessageRecieved", "3::0::" + opponentSeconds);
+	}
 }

@@ -54,10 +54,7 @@ public class RaceTests : GameTest
 	[Fact]
 	public void ResultIsLostToAFasterOpponentAndALeavingOpponentShowsTheProblem()
 	{
-		StartRace("5000");
-		Player.Send("GameController", "OnTGGPGMessageRecieved", "2::0::1::1");
-		SolveLevel1();
-		Player.Send("GameController", "OnTGGPGMessageRecieved", "3::0::1.5");
+		RaceLevel1("1.5");
 		Assert.Equal("1.5 Secs", Player.Text("OpponentScore"));
 		Assert.Equal("Lost", Player.Text("Completed"));
 		Assert.Equal(0, PreviewLabs.PlayerPrefs.GetInt("Wins"));
@@ -76,10 +73,7 @@ public class RaceTests : GameTest
 	public void WinsUnlockTheirAchievementsAndTheBoardIsShown()
 	{
 		Prefs("Wins", 4);
-		StartRace("5000");
-		Player.Send("GameController", "OnTGGPGMessageRecieved", "2::0::1::1");
-		SolveLevel1();
-		Player.Send("GameController", "OnTGGPGMessageRecieved", "3::0::99.5");
+		RaceLevel1("99.5");
 		Assert.Equal("You", Player.Text("Level"));
 		Assert.Equal("Won", Player.Text("Completed"));
 		Assert.Equal(5, PreviewLabs.PlayerPrefs.GetInt("Wins"));
