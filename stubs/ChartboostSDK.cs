@@ -15,24 +15,38 @@ namespace ChartboostSDK
 	public static class Chartboost
 	{
 		private static readonly HashSet<CBLocation> s_cached = new HashSet<CBLocation>();
+		private static int s_session = -1;
+
+		private static HashSet<CBLocation> Cached
+		{
+			get
+			{
+				if (s_session != Host.Session)
+				{
+					s_cached.Clear();
+					s_session = Host.Session;
+				}
+				return s_cached;
+			}
+		}
 
 		public static event Action<CBLocation> didCacheInterstitial;
 		public static event Action<CBLocation> didCloseInterstitial;
 
-		public static bool hasInterstitial(CBLocation location) { return s_cached.Contains(location); }
+		public static bool hasInterstitial(CBLocation location) { return Cached.Contains(location); }
 
 		public static void cacheInterstitial(CBLocation location)
 		{
 			Host.Later(() =>
 			{
-				s_cached.Add(location);
+				Cached.Add(location);
 				Raise(didCacheInterstitial, location);
 			});
 		}
 
 		public static void showInterstitial(CBLocation location)
 		{
-			if (!s_cached.Remove(location)) return;
+			if (!Cached.Remove(location)) return;
 			Host.Record("Chartboost: interstitial shown " + location);
 			Host.Later(() => Raise(didCloseInterstitial, location));
 		}

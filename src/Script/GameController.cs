@@ -1928,10 +1928,10 @@ public class GameController : MonoBehaviour, LevelInfo
 		if (m_bMultiPlayerMode)
 		{
 			m_gameCompletedTime = Time.time;
-			PreviewLabs.PlayerPrefs.SetFloat("MyDuration", m_gameCompletedTime - m_gameStartTime);
+			float secondsTaken = m_gameCompletedTime - m_gameStartTime;
+			PreviewLabs.PlayerPrefs.SetFloat("MyDuration", secondsTaken);
 			PreviewLabs.PlayerPrefs.Flush();
-			MPServices.Instance.PassMessageData(m_multiPlayerRoomId, MultiPlayerMessages.GetGameCompletedMessage
-					(m_gamePingNumber, m_gameCompletedTime - m_gameStartTime));
+			MPServices.Instance.PassMessageData(m_multiPlayerRoomId, MultiPlayerMessages.GetGameCompletedMessage(m_gamePingNumber, secondsTaken));
 			Instantiate(m_multiPlayerLevelCompletedPrefab, m_multiPlayerLevelCompletedPrefab.transform.position, m_multiPlayerLevelCompletedPrefab.transform.rotation);
 			return;
 		}

@@ -34,7 +34,11 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in s_objects) go.m_destroyed = true;
+			foreach (GameObject go in s_objects)
+			{
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components) c.m_destroyed = true;
+			}
 			s_objects.Clear();
 			s_pendingAwake.Clear();
 			s_invokes.Clear();
