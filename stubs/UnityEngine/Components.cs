@@ -101,20 +101,8 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public bool isPlaying { get; private set; }
-
-		public void Play()
-		{
-			isPlaying = true;
-			Host.Record("Audio " + name + ": play");
-		}
-
-		public void Stop()
-		{
-			isPlaying = false;
-			Host.Record("Audio " + name + ": stop");
-		}
+		public void Play() { Host.Record("Audio " + name + ": play"); }
+		public void Stop() { Host.Record("Audio " + name + ": stop"); }
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
 		{

@@ -360,7 +360,6 @@ namespace UnityEngine
 		{
 			GameObject clone = new GameObject(source.name);
 			clone.tag = source.tag;
-			clone.layer = source.layer;
 			clone.m_activeSelf = source.m_activeSelf;
 			clone.transform.position = source.transform.position;
 			clone.transform.rotation = source.transform.rotation;

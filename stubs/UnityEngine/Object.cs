@@ -40,9 +40,7 @@ namespace UnityEngine
 		internal bool m_inScene;
 
 		public string tag = "Untagged";
-		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -181,7 +179,7 @@ namespace UnityEngine
 
 	public enum Space { World, Self }
 
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		private Vector3 m_position;
 		private Transform m_parent;
@@ -211,8 +209,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return m_children.Count; } }
-
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Transform Find(string childName)
@@ -236,7 +232,5 @@ namespace UnityEngine
 			foreach (Transform child in m_children) all.AddRange(child.Hierarchy());
 			return all;
 		}
-
-		public IEnumerator GetEnumerator() { return m_children.GetEnumerator(); }
 	}
 }
