@@ -69,6 +69,7 @@ public abstract class GameTest : IDisposable
 	{
 		Prefs("MultiPlayerGame", true);
 		Prefs("MultiPlayerRoomId", "room1");
+		Prefs("OpponentLeft", false);
 		Player.Start("GamePlay");
 		Player.Send("GameController", "OnTGGPGMessageRecieved", "0::0");
 		Player.Send("GameController", "OnTGGPGMessageRecieved", "1::0::" + opponentRandomNumber);

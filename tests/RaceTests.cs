@@ -52,7 +52,7 @@ public class RaceTests : GameTest
 	}
 
 	[Fact]
-	public void ResultIsLostToAFasterOpponentAndALeavingOpponentShowsTheProblem()
+	public void ResultIsLostToAFasterOpponentAndALostOpponentShowsTheProblem()
 	{
 		RaceLevel1("1.5");
 		Assert.Equal("1.5 Secs", Player.Text("OpponentScore"));
@@ -67,6 +67,11 @@ public class RaceTests : GameTest
 		Assert.Equal("Left Game", Player.Text("Completed"));
 		Player.Tap("NewOpponentButton");
 		Assert.Equal("MultiPlayerConnection", Application.loadedLevelName);
+
+		Host.Reset();
+		StartRace("5000");
+		Host.Run(10.5f);
+		Assert.Equal("Network Disconnected", Player.Text("Completed"));
 	}
 
 	[Fact]
