@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		if (Directory.Exists(Application.persistentDataPath)) Directory.Delete(Application.persistentDataPath, true);
+		Assert.Empty(Host.Errors);
 	}
 
 	// the game started again on the same data
