@@ -15,7 +15,7 @@ public static class Player
 		Host.Run(0.1f);
 	}
 
-	// the newest active object of that name that stands on the screen
+	// the newest active object of that name, one that stands on the screen first
 	public static GameObject Find(string name)
 	{
 		Camera camera = Camera.main;
