@@ -209,7 +209,7 @@ namespace UnityEngine
 			Call(b, "OnEnable", null);
 		}
 
-		public static void Call(Component target, string methodName, object arg)
+		internal static void Call(Component target, string methodName, object arg)
 		{
 			MethodInfo method = null;
 			for (Type t = target.GetType(); t != null && method == null; t = t.BaseType)
