@@ -22,9 +22,7 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject source = original is Component ? ((Component)original).gameObject : (GameObject)original;
-			GameObject clone = Host.Clone(source, position, rotation);
-			return original is Component ? (Object)clone.GetComponent(original.GetType()) : clone;
+			return Host.Clone((GameObject)original, position, rotation);
 		}
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
