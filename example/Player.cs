@@ -33,9 +33,10 @@ public static class Player
 		return p.x >= 0 && p.y >= 0 && p.x <= camera.pixelWidth && p.y <= camera.pixelHeight;
 	}
 
-	private static Vector3 ScreenPoint(GameObject go)
+	private static Vector3 ScreenPoint(string name)
 	{
-		if (go == null) throw new ArgumentException("no such object on the screen");
+		GameObject go = Find(name);
+		if (go == null || !OnScreen(Camera.main, go.transform.position)) throw new ArgumentException(name + " is not on the screen");
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
 
@@ -47,22 +48,22 @@ public static class Player
 
 	public static void Tap(string name)
 	{
-		Vector3 point = ScreenPoint(Find(name));
+		Vector3 point = ScreenPoint(name);
 		Frame(point, true, false);
 		Frame(point, false, true);
 	}
 
 	public static void Swipe(string name, string direction)
 	{
-		GameObject go = Find(name);
+		Vector3 from = ScreenPoint(name);
 		Quaternion view = Camera.main.transform.rotation;
 		Vector3 way = direction == "north" ? Vector3.up : direction == "south" ? -Vector3.up : direction == "east" ? Vector3.right : -Vector3.right;
-		Move(ScreenPoint(go), Camera.main.WorldToScreenPoint(go.transform.position + view * way * 1.5f), 6);
+		Move(from, Camera.main.WorldToScreenPoint(Find(name).transform.position + view * way * 1.5f), 6);
 	}
 
 	public static void Drag(string name, string target)
 	{
-		Move(ScreenPoint(Find(name)), ScreenPoint(Find(target)), 12);
+		Move(ScreenPoint(name), ScreenPoint(target), 12);
 	}
 
 	private static void Move(Vector3 from, Vector3 to, int frames)

@@ -108,7 +108,7 @@ public static class Scenes
 		return go;
 	}
 
-	// the maker's cross-promotion ads, with their full-screen ad parked off the screen
+	// the maker's cross-promotion ads, with their full-screen ad parked off the screen; built after the scene's own script, which waits while the ad shows
 	private static void Ads()
 	{
 		FullScreenAdController full = Add<FullScreenAdController>(Make("FullScreenAd", null, At(-100, 0, 2)));
@@ -127,6 +127,7 @@ public static class Scenes
 			app.m_description = "The best " + title + " game for the whole family";
 			app.m_applink = "market://details?id=com.example." + title.Replace(" ", string.Empty).ToLower();
 			app.m_imageTexture2D = new Texture2D(title);
+			app.m_fullScreenImageTexture2D = new Texture2D(title + " full screen");
 			ads.m_appsWithIcon.Add(app);
 		}
 	}
@@ -164,10 +165,10 @@ public static class Scenes
 	private static void Menu()
 	{
 		Camera(false);
-		Ads();
 		GameObject go = Make("MenuController", null, At(0, 0, 0), "MenuController");
 		go.AddComponent<AudioSource>();
 		MenuController menu = Add<MenuController>(go);
+		Ads();
 		Button("PlayButton", null, 0, 0.8f);
 		Button("MultiPlayerButton", null, 0, -0.4f);
 		Button("StoreButton", null, 0, -1.6f);
@@ -324,6 +325,8 @@ public static class Scenes
 		go.AddComponent<AudioSource>();
 		GameController game = Add<GameController>(go);
 		game.m_bCreateLevel = createLevel;
+		// under 8x fast forward too the ball moves less in a frame than the 0.05 within which GameController takes a path point
+		game.m_speed = 0.35f;
 		game.m_prefabs4x4 = game.m_prefabs5x5 = game.m_prefabs6x6 = game.m_prefabs7x7 = Tiles();
 		game.m_tileContainer = Make("TileContainer", null, Vector3.zero);
 		game.m_player = Make("Ball", null, Vector3.zero);
@@ -353,7 +356,9 @@ public static class Scenes
 		game.m_stageCreation2Button = Button("Stage2Button", null, -1, -4.5f);
 		game.m_stageCreation3Button = Button("Stage3Button", null, 1, -4.5f);
 		game.m_stageCreationTM = Text("StageCreation", null, 0, -5.3f);
-		game.m_elementHolder4LevelCreation = Quad("ElementsHolder", null, new Vector3(0, 0.1f, 4.2f), 40, 1.2f, "ElementHolder");
+		// the holder's strip stands over the lower edge of its tiles, so that a press on its middle scrolls them and one on a tile drags it
+		game.m_elementHolder4LevelCreation = Quad("ElementsHolder", null, new Vector3(0, 0.1f, 4.2f), 40, 0.4f, "ElementHolder");
+		game.m_elementHolder4LevelCreation.transform.localScale = new Vector3(40, 1, 0.4f);
 		game.m_elementHolder4LevelCreation.AddComponent<ElementsHolder>().m_prefabs4x4 = game.m_prefabs4x4[0..25];
 		game.m_levelCreationOnly = new[] { game.m_stageCreation1Button, game.m_stageCreation2Button, game.m_stageCreation3Button,
 			Button("StageRButton", null, 3, -4.5f), game.m_stageCreationTM.gameObject, game.m_elementHolder4LevelCreation };

@@ -1,4 +1,4 @@
-// Stand-in for the Unibill in-app billing plug-in (Unibiller): virtual currency credited and read; nothing is ever bought.
+// Stand-in for the Unibill in-app billing plug-in (Unibiller): virtual currency credited, debited and read; nothing is ever bought.
 using System.Globalization;
 
 public class Unibiller
@@ -7,6 +7,11 @@ public class Unibiller
 	{
 		PreviewLabs.PlayerPrefs.SetString("Unibiller." + currencyId, (GetCurrencyBalance(currencyId) + amount).ToString(CultureInfo.InvariantCulture));
 		PreviewLabs.PlayerPrefs.Flush();
+	}
+
+	public static void DebitBalance(string currencyId, decimal amount)
+	{
+		CreditBalance(currencyId, -amount);
 	}
 
 	public static decimal GetCurrencyBalance(string currencyId)

@@ -59,10 +59,15 @@ public abstract class GameTest : IDisposable
 		return tile == null ? null : tile.name;
 	}
 
-	protected static void SolveLevel1()
+	// in a race the opponent pings every half second meanwhile
+	protected static void SolveLevel1(bool race = false)
 	{
 		Player.Swipe(TileAt(1, 1), "north");
-		Host.Run(7);
+		for (int ping = 0; ping < 30; ping++)
+		{
+			if (race) Player.Send("GameController", "OnTGGPGMessageRecieved", "0::0");
+			Host.Run(0.5f);
+		}
 	}
 
 	// GamePlay as a race in room1, the opponent started the level with the start message
@@ -81,7 +86,7 @@ public abstract class GameTest : IDisposable
 	{
 		StartRace("5000");
 		Player.Send("GameController", "OnTGGPGMessageRecieved", "2::0::1::1");
-		SolveLevel1();
+		SolveLevel1(true);
 		Player.Send("GameController", "OnTGGPGMessageRecieved", "3::0::" + opponentSeconds);
 	}
 }

@@ -38,6 +38,11 @@ public class LevelTests : GameTest
 		Assert.Equal("LevelSelection", Application.loadedLevelName);
 		Player.Tap("Button8");
 		Assert.False(Shown("LockedInfoScreen"));
+		Player.Tap("Button8");
+		Host.Run(1);
+		Player.Key(KeyCode.Escape);
+		Assert.False(Shown("LockedInfoScreen"));
+		Assert.Equal("LevelSelection", Application.loadedLevelName);
 		Player.Tap("Button7");
 		Host.Run(0.3f);
 		Assert.Equal(31, PreviewLabs.PlayerPrefs.GetInt("selectedlevel"));

@@ -7,7 +7,11 @@ public class MenuTests : GameTest
 	[Fact]
 	public void MenuCreditsHintsOnceAndItsButtonsReachTheirTargets()
 	{
-		Player.Start("Menu");
+		Scenes.Register();
+		Host.LoadScene("Menu");
+		// no app with a full-screen image: Chartboost's interstitial is the one shown
+		foreach (TGApp app in GameObject.FindGameObjectWithTag("TGCustomAds").GetComponent<TGCustomAds>().m_appsWithIcon) app.m_fullScreenImageTexture2D = null;
+		Host.Run(0.1f);
 		Assert.Equal(5m, Unibiller.GetCurrencyBalance("Hints"));
 		Assert.Equal(1, Host.Log.Count(line => line == "Chartboost: interstitial shown Default"));
 		Player.Tap("StoreButton");
@@ -27,6 +31,7 @@ public class MenuTests : GameTest
 
 		Restart("Menu");
 		Assert.Equal(5m, Unibiller.GetCurrencyBalance("Hints"));
+		Player.Tap("CloseButton");
 		Player.Tap("MultiPlayerButton");
 		Assert.Equal("MultiPlayerConnection", Application.loadedLevelName);
 	}
@@ -35,6 +40,7 @@ public class MenuTests : GameTest
 	public void PlayButtonOpensLevelSelectionWithHelp()
 	{
 		Player.Start("Menu");
+		Player.Tap("CloseButton");
 		Player.Tap("PlayButton");
 		Assert.True(Logged("Animation MenuBall: MenuBallAnimation"));
 		Host.Run(0.5f);
@@ -49,11 +55,13 @@ public class MenuTests : GameTest
 	public void SoundButtonTurnsTheMusicOffAndOnAcrossARestart()
 	{
 		Player.Start("Menu");
+		Player.Tap("CloseButton");
 		Player.Tap("SoundButton");
 		Assert.False(SoundManager.IsSoundEnabled());
 		Assert.True(Logged("Audio MenuController: stop"));
 		Restart("Menu");
 		Assert.True(Logged("Audio MenuController: stop") && !Logged("Audio MenuController: play"));
+		Player.Tap("CloseButton");
 		Player.Tap("SoundButton");
 		Assert.True(SoundManager.IsSoundEnabled() && Logged("Audio MenuController: play"));
 	}
@@ -62,6 +70,8 @@ public class MenuTests : GameTest
 	public void RatingScreenShowsFeaturedAppsResumesAndQuits()
 	{
 		Player.Start("Menu");
+		Player.Key(KeyCode.Escape);
+		Assert.False(Shown("RatingScreen"));
 		Player.Key(KeyCode.Escape);
 		Host.Run(0.1f);
 		string[] titles = Player.Objects(go => go.name == "Title").Select(go => go.GetComponent<TextMesh>().text).ToArray();
@@ -86,11 +96,8 @@ public class MenuTests : GameTest
 	[Fact]
 	public void AdsBarTickerAndFullScreenAdReachTheApps()
 	{
-		Scenes.Register();
-		Host.LoadScene("Menu");
+		Player.Start("Menu");
 		TGCustomAds ads = GameObject.FindGameObjectWithTag("TGCustomAds").GetComponent<TGCustomAds>();
-		ads.m_appsWithIcon[1].m_fullScreenImageTexture2D = new Texture2D("WordFinderAd");
-		Host.Run(0.1f);
 		Assert.Equal("Bubble Blas..", Player.Text("AppTitle1"));
 		Assert.Equal("Word Finder", Player.Text("AppTitle2"));
 		Assert.True(ads.m_fullScreenAdsController.m_bAdsDisplaying);
@@ -98,7 +105,8 @@ public class MenuTests : GameTest
 		Assert.False(Logged("Chartboost: interstitial shown Default"));
 		Player.Tap("PlayButton");
 		Assert.False(Logged("Animation MenuBall: MenuBallAnimation"));
-		Player.Tap("CloseButton");
+		Player.Tap("FullScreenAdImageButton");
+		Assert.True(Logged("Open URL: market://details?id=com.example.bubbleblastadventures"));
 		Assert.Equal(-100, ads.m_fullScreenAdsController.transform.position.x);
 		Assert.True(Logged("OnCustomCustomFullScreenAdsClosedFromTGCustomAds"));
 		Player.Tap("AppImage2");
@@ -116,6 +124,7 @@ public class MenuTests : GameTest
 	public void IncomingInvitationIsShownAndATapAcceptsIt()
 	{
 		Player.Start("Menu");
+		Player.Tap("CloseButton");
 		Player.Send("MenuController", "OnTGGPGGotInvitation", "Alice");
 		Assert.Equal("Alice", Player.Text("Name"));
 		Assert.True(Logged("Animation IncomingGameRequestDisplay: IncomingGameAnimation"));

@@ -16,13 +16,16 @@ public class PlayTests : GameTest
 		string moving = TileAt(1, 1);
 		Player.Swipe(moving, "north");
 		Assert.Equal(moving, TileAt(0, 1));
-		Host.Run(2.8f);
+		Host.Run(5.5f);
 		Assert.InRange(Player.Find("Ball").transform.position.x, -1.4f, 0);
 		Player.Swipe(moving, "south");
 		Assert.Equal(moving, TileAt(0, 1));
-		Host.Run(4);
+		Host.Run(9);
 		Assert.True(Shown("LevelCompletedScreen"));
 		Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("LevelsCompletedInPack1"));
+		Player.Tap("ReplayButton");
+		Host.Run(0.1f);
+		Assert.Equal("Level: 1", Player.Text("LevelText"));
 
 		Restart("LevelSelection");
 		Assert.Equal("m_incompleteImage", Player.Find("Button2").renderer.material.mainTexture.name);
@@ -65,10 +68,16 @@ public class PlayTests : GameTest
 	[Fact]
 	public void AutoSolveSpendsACreditAndTheReloadedLevelCompletes()
 	{
-		Player.Start("GamePlay");
+		Player.Start("Menu");
+		Player.Tap("CloseButton");
+		Player.Tap("PlayButton");
+		Host.Run(1);
+		Player.Tap("Button1");
+		Host.Run(0.3f);
+		Player.Tap("OkButton");
 		Assert.Equal("5", Player.Text("Autoplay"));
 		Player.Tap("StageSButton");
-		Host.Run(7);
+		Host.Run(14);
 		Assert.Equal("4", Player.Text("Autoplay"));
 		Assert.True(Shown("LevelCompletedScreen"));
 		Assert.NotNull(TileAt(0, 1));
@@ -78,10 +87,12 @@ public class PlayTests : GameTest
 	public void EditorWritesPlacedTilesAndSlidesThatPlayBackAsALevel()
 	{
 		Player.Start(Scenes.LevelEditor);
-		Player.Drag("kStartEast(Clone)", "Cell_0_0");
+		Assert.Throws<System.ArgumentException>(() => Player.Drag("kStartEast(Clone)", "Cell_0_0"));
 		Player.Drag("kHorizontalTile(Clone)", "Cell_0_1");
 		Player.Drag("kHorizontalTile(Clone)", "Cell_0_1");
 		Player.Drag("kHorizontalTile(Clone)", "Cell_0_2");
+		for (int swipe = 0; swipe < 19; swipe++) Player.Swipe("ElementsHolder", "west");
+		Player.Drag("kStartEast(Clone)", "Cell_0_0");
 		Player.Drag("kEndEast(Clone)", "Cell_0_3");
 		Player.Tap("Stage1Button");
 		Player.Tap("Stage2Button");
@@ -89,20 +100,22 @@ public class PlayTests : GameTest
 		Player.Swipe(TileAt(0, 2), "south");
 		Player.Tap("Stage3Button");
 		string file = Path.Combine(Application.persistentDataPath, "Level1.txt");
-		Assert.Equal(":Tile:17,0,0:Tile:2,1,1:Tile:2,1,2:Tile:21,0,3:NextInfo::Slide:0,1,1,1:Slide:0,2,1,2", File.ReadAllText(file));
+		Assert.Equal(":Tile:2,1,1:Tile:2,1,2:Tile:17,0,0:Tile:21,0,3:NextInfo::Slide:0,1,1,1:Slide:0,2,1,2", File.ReadAllText(file));
 		Player.Tap("StageRButton");
 		Host.Run(0.1f);
 		Assert.Null(TileAt(0, 0));
 
-		string level = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Pack1", "Level99.txt");
+		string level = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Pack1", "Level95.txt");
 		File.Copy(file, level, true);
 		try
 		{
-			Prefs("selectedlevel", 99);
+			Prefs("selectedlevel", 95);
+			Unibiller.CreditBalance("Hints", 1);
 			Restart("GamePlay");
 			Player.Tap("StageSButton");
-			Host.Run(8);
+			Host.Run(14);
 			Assert.True(Shown("LevelCompletedScreen"));
+			Assert.Equal(1m, Unibiller.GetCurrencyBalance("Hints"));
 		}
 		finally
 		{
@@ -113,7 +126,6 @@ public class PlayTests : GameTest
 	[Fact]
 	public void LevelCompletedNextPlaysTheNextLevelAndEverySecondUnlockGivesAHint()
 	{
-		Prefs("selectedlevel", 1);
 		Player.Start("GamePlay");
 		SolveLevel1();
 		Host.Run(1);
@@ -123,11 +135,14 @@ public class PlayTests : GameTest
 		Assert.Equal("Level: 2", Player.Text("LevelText"));
 		Player.Swipe(TileAt(2, 1), "east");
 		Player.Swipe(TileAt(0, 1), "south");
-		Host.Run(12);
+		Host.Run(25);
 		Assert.True(Shown("FreeHintsScreen"));
 		Assert.Equal("Hints: 1", Player.Text("TotalHints"));
 		Player.Key(KeyCode.Escape);
 		Assert.Equal("LevelSelection", Application.loadedLevelName);
+		Player.Tap("Button3");
+		Host.Run(0.3f);
+		Assert.Equal("1", Player.Text("Autoplay"));
 	}
 
 	[Fact]
@@ -136,7 +151,7 @@ public class PlayTests : GameTest
 		Prefs("MySinglePlayerGamePlayed", 1);
 		Player.Start("GamePlay");
 		Player.Swipe(TileAt(1, 1), "north");
-		for (int frame = 0; frame < 600 && !Shown("FreeHintsScreen"); frame++) Host.Frame(Player.FrameTime);
+		for (int frame = 0; frame < 900 && !Shown("FreeHintsScreen"); frame++) Host.Frame(Player.FrameTime);
 		Assert.Equal("2 games", Player.Text("Reason2"));
 		Host.Run(4.9f);
 		Assert.False(Logged("Animation Dialog: FreeHintsScreenAnimation2"));
@@ -181,17 +196,21 @@ public class PlayTests : GameTest
 		Prefs("selectedlevel", 2);
 		Player.Start("GamePlay");
 		Player.Swipe(TileAt(2, 1), "east");
-		Host.Run(12);
+		Host.Run(17);
 		Assert.True(Shown("LevelFailedScreen"));
 		Restart("GamePlay");
 		Player.Swipe(TileAt(2, 1), "east");
 		Player.Swipe(TileAt(0, 1), "south");
-		Host.Run(12);
+		Player.Tap("StageFButton");
+		Host.Run(3);
 		Assert.True(Shown("LevelCompletedScreen"));
 		Prefs("selectedlevel", 3);
+		Unibiller.CreditBalance("Hints", 1);
 		Restart("GamePlay");
 		Player.Tap("StageSButton");
-		Host.Run(10);
+		Host.Run(4);
+		Player.Tap("StageFButton");
+		Host.Run(3);
 		Assert.True(Shown("LevelCompletedScreen"));
 	}
 

@@ -37,11 +37,11 @@ public class RaceTests : GameTest
 		Assert.Null(TileAt(0, 0));
 		Player.Send("GameController", "OnTGGPGMessageRecieved", "2::0::1::1");
 		Assert.Null(Player.Find("PleaseWait"));
-		SolveLevel1();
+		SolveLevel1(true);
 		Assert.True(Shown("MultiPlayerResultScreen"));
 		Assert.False(Shown("LevelCompletedScreen"));
 		float myDuration = PreviewLabs.PlayerPrefs.GetFloat("MyDuration", 0);
-		Assert.InRange(myDuration, 5, 7);
+		Assert.InRange(myDuration, 12, 15);
 		Assert.Equal("MPServices: PassMessageData room1 " + MultiPlayerMessages.GetGameCompletedMessage(0, myDuration), Sent("3::0::"));
 		Assert.Equal("Waiting...", Player.Text("OpponentScore"));
 		Assert.False(PreviewLabs.PlayerPrefs.GetBool("MultiPlayerGame", true));
@@ -58,6 +58,9 @@ public class RaceTests : GameTest
 		Assert.Equal("1.5 Secs", Player.Text("OpponentScore"));
 		Assert.Equal("Lost", Player.Text("Completed"));
 		Assert.Equal(0, PreviewLabs.PlayerPrefs.GetInt("Wins"));
+		Player.Tap("ReplayButton");
+		Host.Run(0.1f);
+		Assert.Equal("Level: 1", Player.Text("LevelText"));
 
 		Host.Reset();
 		StartRace("5000");
@@ -72,6 +75,9 @@ public class RaceTests : GameTest
 		StartRace("5000");
 		Host.Run(10.5f);
 		Assert.Equal("Network Disconnected", Player.Text("Completed"));
+		Player.Tap("ReplayButton");
+		Host.Run(0.1f);
+		Assert.Equal("Level: 1", Player.Text("LevelText"));
 	}
 
 	[Fact]

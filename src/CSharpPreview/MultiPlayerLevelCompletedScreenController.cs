@@ -204,7 +204,7 @@ public class MultiPlayerLevelCompletedScreenController : MonoBehaviour
 			        }
 		            else if(hit.transform.name == "ReplayButton")
 			        {
-						int selectedLevel = PreviewLabs.PlayerPrefs.GetInt("selectedlevel");
+						int selectedLevel = PreviewLabs.PlayerPrefs.GetInt("selectedlevel", 1);
 						PreviewLabs.PlayerPrefs.SetInt("selectedlevel", selectedLevel);
 						Application.LoadLevel("GamePlay");
 			        }	

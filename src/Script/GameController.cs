@@ -356,7 +356,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		}
 		
 		//Auto Play Num Read From File
-		m_AutoPlayNum = PreviewLabs.PlayerPrefs.GetInt("autoplaynum", 0);
+		m_AutoPlayNum = (int)Unibiller.GetCurrencyBalance("Hints");
 		updateAutoplay();
 	}
 	
@@ -399,7 +399,7 @@ public class GameController : MonoBehaviour, LevelInfo
 					if (m_CurrentLevel % 5 == 0)
 					{
 						m_AutoPlayNum++;
-						PreviewLabs.PlayerPrefs.SetInt("autoplaynum", m_AutoPlayNum); PreviewLabs.PlayerPrefs.Flush();
+						Unibiller.CreditBalance("Hints", 1);
 					}
 				}
 				ShowLevelCompleted();
@@ -716,7 +716,7 @@ public class GameController : MonoBehaviour, LevelInfo
 							PreviewLabs.PlayerPrefs.Flush();
 							// 2) reduce the count the from the storage
 							m_AutoPlayNum--;
-							PreviewLabs.PlayerPrefs.SetInt("autoplaynum", m_AutoPlayNum); PreviewLabs.PlayerPrefs.Flush();
+							Unibiller.DebitBalance("Hints", 1);
 							
 							Application.LoadLevel("GamePlay");
 						}

@@ -169,7 +169,7 @@ public class LevelCompletedScreenController : MonoBehaviour
 						{
 							m_levelsCompleted = 0;
 						}
-						int selectedlevel = PlayerPrefs.GetInt("selectedlevel");
+						int selectedlevel = PlayerPrefs.GetInt("selectedlevel", 1);
 						PlayerPrefs.SetInt("selectedlevel", selectedlevel);
 
 						m_nextscreen=2;
@@ -191,7 +191,7 @@ public class LevelCompletedScreenController : MonoBehaviour
 					}
 					else if(hit.transform.name == "NextButton")
 					{
-						int selectedlevel = PlayerPrefs.GetInt("selectedlevel");
+						int selectedlevel = PlayerPrefs.GetInt("selectedlevel", 1);
 						selectedlevel++;
 						// There are 1000 levels now
 						if(selectedlevel <= 1000)

@@ -9,6 +9,7 @@ public class LockedInfoScreenController : MonoBehaviour {
 	void Update () {
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
+			GameObject.FindGameObjectWithTag("LevelsController").GetComponent<LevelsController>().ContinueFromPausedState();
 			DestroyObject(gameObject);
 		}
 		HandleTouchActions();	
