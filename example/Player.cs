@@ -33,10 +33,16 @@ public static class Player
 		return p.x >= 0 && p.y >= 0 && p.x <= camera.pixelWidth && p.y <= camera.pixelHeight;
 	}
 
-	private static Vector3 ScreenPoint(string name)
+	// the object NAME that a press can reach: one that stands on the screen
+	private static GameObject Pressable(string name)
 	{
 		GameObject go = Find(name);
 		if (go == null || !OnScreen(Camera.main, go.transform.position)) throw new ArgumentException(name + " is not on the screen");
+		return go;
+	}
+
+	private static Vector3 ScreenPoint(GameObject go)
+	{
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
 
@@ -48,22 +54,22 @@ public static class Player
 
 	public static void Tap(string name)
 	{
-		Vector3 point = ScreenPoint(name);
+		Vector3 point = ScreenPoint(Pressable(name));
 		Frame(point, true, false);
 		Frame(point, false, true);
 	}
 
 	public static void Swipe(string name, string direction)
 	{
-		Vector3 from = ScreenPoint(name);
+		GameObject go = Pressable(name);
 		Quaternion view = Camera.main.transform.rotation;
 		Vector3 way = direction == "north" ? Vector3.up : direction == "south" ? -Vector3.up : direction == "east" ? Vector3.right : -Vector3.right;
-		Move(from, Camera.main.WorldToScreenPoint(Find(name).transform.position + view * way * 1.5f), 6);
+		Move(ScreenPoint(go), Camera.main.WorldToScreenPoint(go.transform.position + view * way * 1.5f), 6);
 	}
 
 	public static void Drag(string name, string target)
 	{
-		Move(ScreenPoint(name), ScreenPoint(target), 12);
+		Move(ScreenPoint(Pressable(name)), ScreenPoint(Pressable(target)), 12);
 	}
 
 	private static void Move(Vector3 from, Vector3 to, int frames)
