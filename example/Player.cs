@@ -30,7 +30,7 @@ public static class Player
 	private static bool OnScreen(Camera camera, Vector3 position)
 	{
 		Vector3 p = camera.WorldToScreenPoint(position);
-		return p.x >= 0 && p.y >= 0 && p.x <= camera.pixelWidth && p.y <= camera.pixelHeight;
+		return p.z > 0 && p.x >= 0 && p.y >= 0 && p.x <= camera.pixelWidth && p.y <= camera.pixelHeight;
 	}
 
 	// the object NAME that a press can reach: one that stands on the screen
@@ -63,7 +63,7 @@ public static class Player
 	{
 		GameObject go = Pressable(name);
 		Quaternion view = Camera.main.transform.rotation;
-		Vector3 way = direction == "north" ? Vector3.up : direction == "south" ? -Vector3.up : direction == "east" ? Vector3.right : -Vector3.right;
+		Vector3 way = direction == "north" ? Vector3.up : direction == "south" ? -Vector3.up : direction == "east" ? Vector3.right : direction == "west" ? -Vector3.right : throw new ArgumentException("no such direction: " + direction);
 		Move(ScreenPoint(go), Camera.main.WorldToScreenPoint(go.transform.position + view * way * 1.5f), 6);
 	}
 

@@ -49,6 +49,15 @@ public class MenuTests : GameTest
 		Assert.Equal("LevelSelection", Application.loadedLevelName);
 		Assert.Equal(1, PreviewLabs.PlayerPrefs.GetInt("ShowHelp"));
 		Assert.Equal("(1-24) of 1000", Player.Text("LevelsGroupTitle"));
+
+		// a menu without the maker's ads takes presses too
+		Host.Reset();
+		Host.LoadScene("Menu");
+		GameObject.FindGameObjectWithTag("TGCustomAds").SetActive(false);
+		Host.Run(0.1f);
+		Player.Tap("PlayButton");
+		Host.Run(0.7f);
+		Assert.Equal("LevelSelection", Application.loadedLevelName);
 	}
 
 	[Fact]

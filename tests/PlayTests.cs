@@ -44,6 +44,16 @@ public class PlayTests : GameTest
 		Assert.False(alarm.enableAnimation);
 		Assert.True(Shown("LevelFailedScreen"));
 		Assert.False(Shown("LevelCompletedScreen"));
+
+		// played once, the alarm shows both its frames and stops on its last
+		Restart("GamePlay");
+		alarm = Player.Find("Alarm").GetComponent<SpriteSheetAnimation>();
+		alarm.m_bAnimateOnce = true;
+		Host.Run(2.1f);
+		Assert.True(alarm.enableAnimation);
+		Host.Run(0.5f);
+		Assert.False(alarm.enableAnimation);
+		Assert.Equal(0.5f, alarm.renderer.sharedMaterial.mainTextureOffset.x);
 	}
 
 	[Fact]
@@ -212,6 +222,26 @@ public class PlayTests : GameTest
 		Player.Tap("StageFButton");
 		Host.Run(3);
 		Assert.True(Shown("LevelCompletedScreen"));
+
+		// tiles slid into a ring around the ball: the path ends where it began, and the ball runs off after one round
+		string level = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Pack1", "Level96.txt");
+		File.WriteAllText(level, ":Tile:19,0,1:Tile:1,1,1:Tile:1,2,1:Tile:3,3,1:Tile:4,3,2:Tile:6,2,2:Tile:5,2,0:Tile:21,0,3:NextInfo::Slide:1,1,1,2");
+		try
+		{
+			Prefs("selectedlevel", 96);
+			Restart("GamePlay");
+			Host.Run(16);
+			Player.Swipe(TileAt(1, 1), "east");
+			Player.Swipe(TileAt(2, 1), "north");
+			string corner = TileAt(2, 0);
+			Assert.True(System.Threading.Tasks.Task.Run(() => Player.Swipe(corner, "east")).Wait(5000));
+			Host.Run(16);
+			Assert.True(Shown("LevelFailedScreen"));
+		}
+		finally
+		{
+			File.Delete(level);
+		}
 	}
 
 	[Fact]

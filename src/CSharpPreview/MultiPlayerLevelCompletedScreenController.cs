@@ -26,7 +26,7 @@ public class MultiPlayerLevelCompletedScreenController : MonoBehaviour
 		{
 			int mins = (int) (score / 60.0);
 			int secs = (int)(score - mins * 60);
-			m_myScoreTM.text = "" + mins + "." + secs + " mins ";
+			m_myScoreTM.text = "" + mins + ":" + secs.ToString("00") + " mins ";
 		}		
 		else
 		{
@@ -70,7 +70,7 @@ public class MultiPlayerLevelCompletedScreenController : MonoBehaviour
 		{
 			int mins = (int) (score / 60.0);
 			int secs = (int)(score - mins * 60);
-			m_opponentScoreTM.text = "" + mins + "." + secs + " mins ";
+			m_opponentScoreTM.text = "" + mins + ":" + secs.ToString("00") + " mins ";
 		}		
 		else
 		{

@@ -333,7 +333,7 @@ public class GameController : MonoBehaviour, LevelInfo
 				m_multiPlayerIcons.gameObject.SetActive(false);
 				m_LevelText.gameObject.SetActive(true);
 				m_pleaseWaitTM.gameObject.SetActive(false);
-				LoadLevel(m_CurrentLevel, 1);
+				LoadLevel(m_CurrentLevel, m_levelsPack);
 				
 				if (PreviewLabs.PlayerPrefs.GetBool("AutoSolveEnabled", false))
 				{
@@ -936,11 +936,12 @@ public class GameController : MonoBehaviour, LevelInfo
 				{
 					GameObject gameTilePrefab = null;
 					
-					if (m_levelsPack == 1)
+					GameObject[] prefabs = levelsPack == 1 ? m_prefabs4x4 : levelsPack == 2 ? m_prefabs5x5 : levelsPack == 3 ? m_prefabs6x6 : levelsPack == 4 ? m_prefabs7x7 : null;
+					if (prefabs != null)
 					{
-						for (int j = 0; j < m_prefabs4x4.Length; j++)
+						for (int j = 0; j < prefabs.Length; j++)
 						{
-							GameObject prefab = m_prefabs4x4[j];
+							GameObject prefab = prefabs[j];
 							if (prefab.GetComponent<Tile>().m_type == (TileType)System.Convert.ToInt32(tokens[0]))
 							{
 								gameTilePrefab = prefab;
@@ -1148,7 +1149,7 @@ public class GameController : MonoBehaviour, LevelInfo
 				}
 				
 				Debug.Log("next tile is: " + nextTile);
-				if (nextTile != null)
+				if (nextTile != null && !System.Array.Exists(nextTileInfo.m_directionalPoints, m_directionalSpheres.Contains))
 				{
 					bool bValidTile = false;
 					for (int i = 0; i < nextTileInfo.m_entry.Length; i++)
@@ -1367,12 +1368,14 @@ public class GameController : MonoBehaviour, LevelInfo
 		m_incomingGameRequestDisplay.GetComponent<IncomingGameRequestDisplayController>().m_name.text = result;
 		m_incomingGameRequestDisplay.animation.Play("IncomingGameAnimation");
 		
+		CancelInvoke("RemoveIncomingRequestDisplay");
 		Invoke("RemoveIncomingRequestDisplay", 8);
 	}
 	
 	public void OnTGGPGGotInvitationCancelled(string result)
 	{
 		UpdateDebugMessageList("OnTGGPGGotInvitationCancelled:: " + result);
+		CancelInvoke("RemoveIncomingRequestDisplay");
 		m_incomingGameRequestDisplay.animation.Play("ReverseIncomingGameAnimation");
 	}
 

@@ -243,6 +243,11 @@ namespace UnityEngine
 			s_invokes.Add(new Timed { m_target = target, m_method = method, m_time = Time.time + delay, m_repeat = repeat });
 		}
 
+		internal static void CancelInvoke(MonoBehaviour target, string method)
+		{
+			s_invokes.RemoveAll(i => i.m_target == target && i.m_method == method);
+		}
+
 		private static void RunInvokes()
 		{
 			while (true)
@@ -322,6 +327,11 @@ namespace UnityEngine
 				if (c is Behaviour && ((Behaviour)c).m_awoken && IsLive((Behaviour)c)) Call(c, "OnDisable", null);
 				c.m_destroyed = true;
 				c.gameObject.m_components.Remove(c);
+				return;
+			}
+			if (!(obj is GameObject))
+			{
+				obj.m_destroyed = true;
 				return;
 			}
 			GameObject root = (GameObject)obj;

@@ -167,6 +167,7 @@ namespace UnityEngine
 	{
 		public void Invoke(string methodName, float time) { Host.Schedule(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.Schedule(this, methodName, time, repeatRate); }
+		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
 
 		public void StartCoroutine(string methodName)
 		{

@@ -44,7 +44,7 @@ public class LevelCompletedScreenController : MonoBehaviour
 	void ShowAds()
 	{
 		m_adsShowCount++;
-		if(m_adsShowCount >= m_customAds.GetFullScreenIntervalCount())
+		if(m_customAds != null && m_adsShowCount >= m_customAds.GetFullScreenIntervalCount())
 		{
 			m_adsShowCount = 0;
 			HZInterstitialAd.show("default");

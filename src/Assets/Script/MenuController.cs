@@ -86,7 +86,7 @@ public class MenuController : MonoBehaviour {
 			return;
 		}
 		
-		if( m_customAds.m_fullScreenAdsController.m_bAdsDisplaying == true )
+		if( m_customAds != null && m_customAds.m_fullScreenAdsController.m_bAdsDisplaying == true )
 		{
 			return;			
 		}

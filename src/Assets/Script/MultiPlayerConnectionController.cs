@@ -201,6 +201,7 @@ public class MultiPlayerConnectionController : MonoBehaviour {
 	public void PlayWithNewIncomingRequest()
     {            
     	MPServices.Instance.AcceptWithNewInvite();            
+    	CancelInvoke("RemoveIncomingRequestDisplay");
         m_incomingGameRequestDisplay.animation.Play("ReverseIncomingGameAnimation");
     }	
     
@@ -340,6 +341,7 @@ public class MultiPlayerConnectionController : MonoBehaviour {
     public void OnTGGPGGotInvitationCancelled(string result)
     {
     	UpdateDebugMessageList("OnTGGPGGotInvitationCancelled:: " + result); 
+    	CancelInvoke("RemoveIncomingRequestDisplay");
         m_incomingGameRequestDisplay.animation.Play("ReverseIncomingGameAnimation");    	    	
     }
     
@@ -348,6 +350,7 @@ public class MultiPlayerConnectionController : MonoBehaviour {
     	m_incomingGameRequestDisplay.GetComponent<IncomingGameRequestDisplayController>().m_name.text = username;
     	m_incomingGameRequestDisplay.animation.Rewind();
     	m_incomingGameRequestDisplay.animation.Play("IncomingGameAnimation");
+    	CancelInvoke("RemoveIncomingRequestDisplay");
     	Invoke("RemoveIncomingRequestDisplay",5);
     }
     

@@ -124,7 +124,6 @@ public class LevelSelectionController : MonoBehaviour
 		for (int i = 0; i < array.Length; i++)
 		{
 			array[i].GetComponent<ButtonState>().TouchUp();
-			break;
 		}
 	}
 
@@ -134,7 +133,6 @@ public class LevelSelectionController : MonoBehaviour
 		for (int i = 0; i < array.Length; i++)
 		{
 			array[i].GetComponent<ButtonState>().TouchUp();
-			break;
 		}
 	}
 }

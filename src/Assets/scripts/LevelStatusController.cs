@@ -131,7 +131,7 @@ public class LevelStatusController : MonoBehaviour
 				{
 					int @int = PlayerPrefs.GetInt("selectedlevel", 1);
 					@int++;
-					if (@int > 20)
+					if (@int > 30)
 					{
 						AdsPlugin.Instance.ShowInterstitial();
 						Application.LoadLevel("LevelSelection");

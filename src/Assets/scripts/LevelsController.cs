@@ -325,7 +325,10 @@ public class LevelsController : MonoBehaviour
 						Invoke("StartGamePlay", 0.2f);
 						UnityEngine.Object.Instantiate(m_loadingScreenPrefab, m_loadingScreenPrefab.transform.position, m_loadingScreenPrefab.transform.rotation);
 					}
-					m_button.GetComponent<ButtonState>().TouchUp();
+					if ((bool)m_button)
+					{
+						m_button.GetComponent<ButtonState>().TouchUp();
+					}
 				}
 			}
 		}
@@ -333,7 +336,6 @@ public class LevelsController : MonoBehaviour
 		for (int i = 0; i < array.Length; i++)
 		{
 			array[i].GetComponent<ButtonState>().TouchUp();
-			break;
 		}
 	}
 
@@ -343,7 +345,6 @@ public class LevelsController : MonoBehaviour
 		for (int i = 0; i < array.Length; i++)
 		{
 			array[i].GetComponent<ButtonState>().TouchUp();
-			break;
 		}
 		if ((bool)m_button)
 		{

@@ -24,11 +24,11 @@ public class TGAdsBarController : MonoBehaviour {
 
         if(m_customAds != null && m_customAds.m_appsWithIcon.Count > 0) {
             UpdateAds();
+            m_bVisible = true;
         }
         else {
             SetIconsVisible(false);
         }
-        m_bVisible = true;
     }
 
     public void SetIconsVisible( bool bVisible ) {
@@ -63,6 +63,7 @@ public class TGAdsBarController : MonoBehaviour {
                     
                     if(oItem.m_imageTexture2D != null) {
 						Material oCopyMaterial = new Material(itemGO.renderer.material);
+					Destroy(itemGO.renderer.material);
 						itemGO.renderer.material = oCopyMaterial;
 
                         itemGO.renderer.material.mainTexture = oItem.m_imageTexture2D;

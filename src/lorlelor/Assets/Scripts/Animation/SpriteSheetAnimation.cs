@@ -79,11 +79,11 @@ public class SpriteSheetAnimation : MonoBehaviour {
         if(lastFrameIndex == nNewIndex) {
             return;
         }
-        lastFrameIndex = nNewIndex;
 
-        if(nNewIndex == 0) {
+        if(nNewIndex < lastFrameIndex) {
             m_nTimes++;
         }
+        lastFrameIndex = nNewIndex;
         if(m_bAnimateOnce && m_nTimes >= 1) {
             enableAnimation = false;
             nNewIndex = (int)m_animationIndexRanges[m_currentAnimationIndex].y;
