@@ -59,6 +59,22 @@ public abstract class GameTest : IDisposable
 		return tile == null ? null : tile.name;
 	}
 
+	// the level file PACK/LevelNUMBER.txt among the game's resources while play runs
+	protected static void WithLevel(string pack, int number, string text, Action play)
+	{
+		string file = Path.Combine(AppContext.BaseDirectory, "Resources", pack, "Level" + number + ".txt");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, text);
+		try
+		{
+			play();
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+
 	// in a race the opponent pings every half second meanwhile
 	protected static void SolveLevel1(bool race = false)
 	{

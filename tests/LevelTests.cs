@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,19 +13,12 @@ public class LevelTests : GameTest
 		Assert.Equal("LevelSelection", Application.loadedLevelName);
 		Assert.Equal(3, PreviewLabs.PlayerPrefs.GetInt("LevelsPack"));
 		// a level of the chosen pack is read from that pack's folder
-		string pack = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Pack3");
-		Directory.CreateDirectory(pack);
-		File.WriteAllText(Path.Combine(pack, "Level1.txt"), ":Tile:17,0,0:Tile:21,0,5:NextInfo::Slide:0,0,0,0");
-		try
+		WithLevel("Pack3", 1, ":Tile:17,0,0:Tile:21,0,5:NextInfo::Slide:0,0,0,0", () =>
 		{
 			Player.Tap("Button1");
 			Host.Run(0.3f);
 			Assert.Equal(new[] { TileType.kStartEast, TileType.kEndEast }, Player.Objects(go => go.name.StartsWith("Tile_")).Select(go => go.GetComponent<Tile>().m_type));
-		}
-		finally
-		{
-			Directory.Delete(pack, true);
-		}
+		});
 		Restart(Scenes.Packages);
 		Player.Tap("BackButton");
 		Assert.Equal("Menu", Application.loadedLevelName);

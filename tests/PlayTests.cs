@@ -115,9 +115,7 @@ public class PlayTests : GameTest
 		Host.Run(0.1f);
 		Assert.Null(TileAt(0, 0));
 
-		string level = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Pack1", "Level95.txt");
-		File.Copy(file, level, true);
-		try
+		WithLevel("Pack1", 95, File.ReadAllText(file), () =>
 		{
 			Prefs("selectedlevel", 95);
 			Unibiller.CreditBalance("Hints", 1);
@@ -126,11 +124,7 @@ public class PlayTests : GameTest
 			Host.Run(14);
 			Assert.True(Shown("LevelCompletedScreen"));
 			Assert.Equal(1m, Unibiller.GetCurrencyBalance("Hints"));
-		}
-		finally
-		{
-			File.Delete(level);
-		}
+		});
 	}
 
 	[Fact]
@@ -224,9 +218,7 @@ public class PlayTests : GameTest
 		Assert.True(Shown("LevelCompletedScreen"));
 
 		// tiles slid into a ring around the ball: the path ends where it began, and the ball runs off after one round
-		string level = Path.Combine(System.AppContext.BaseDirectory, "Resources", "Pack1", "Level96.txt");
-		File.WriteAllText(level, ":Tile:19,0,1:Tile:1,1,1:Tile:1,2,1:Tile:3,3,1:Tile:4,3,2:Tile:6,2,2:Tile:5,2,0:Tile:21,0,3:NextInfo::Slide:1,1,1,2");
-		try
+		WithLevel("Pack1", 96, ":Tile:19,0,1:Tile:1,1,1:Tile:1,2,1:Tile:3,3,1:Tile:4,3,2:Tile:6,2,2:Tile:5,2,0:Tile:21,0,3:NextInfo::Slide:1,1,1,2", () =>
 		{
 			Prefs("selectedlevel", 96);
 			Restart("GamePlay");
@@ -237,11 +229,7 @@ public class PlayTests : GameTest
 			Assert.True(System.Threading.Tasks.Task.Run(() => Player.Swipe(corner, "east")).Wait(5000));
 			Host.Run(16);
 			Assert.True(Shown("LevelFailedScreen"));
-		}
-		finally
-		{
-			File.Delete(level);
-		}
+		});
 	}
 
 	[Fact]
