@@ -13,21 +13,21 @@ public class LevelSelectionController : MonoBehaviour
 
 	private void Start()
 	{
-		float num = -1.9f;
-		float num2 = 1.9f;
-		float num3 = 4.3f;
-		float num4 = 0.9f;
+		float x = -1.9f;
+		float columnSpacing = 1.9f;
+		float y = 4.3f;
+		float rowSpacing = 0.9f;
 		for (int i = 0; i < m_levels; i++)
 		{
-			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_levelButtonPrefab, new Vector3(num, num3, -1f), m_levelButtonPrefab.transform.rotation);
-			TextMesh component = gameObject.transform.Find("Text").gameObject.GetComponent<TextMesh>();
-			component.text = string.Empty + (i + 1);
-			gameObject.name = component.text;
-			num += num2;
-			if (num > 1.9f)
+			GameObject levelButton = (GameObject)UnityEngine.Object.Instantiate(m_levelButtonPrefab, new Vector3(x, y, -1f), m_levelButtonPrefab.transform.rotation);
+			TextMesh label = levelButton.transform.Find("Text").gameObject.GetComponent<TextMesh>();
+			label.text = string.Empty + (i + 1);
+			levelButton.name = label.text;
+			x += columnSpacing;
+			if (x > 1.9f)
 			{
-				num = -1.9f;
-				num3 -= num4;
+				x = -1.9f;
+				y -= rowSpacing;
 			}
 		}
 	}
@@ -80,12 +80,12 @@ public class LevelSelectionController : MonoBehaviour
 			{
 				AudioSource.PlayClipAtPoint(m_buttonAudioClip, new Vector3(0f, 0f, Camera.main.transform.position.z));
 			}
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
+			for (int i = 0; i < buttons.Length; i++)
 			{
-				if (hitInfo.transform.name == array[i].name)
+				if (hitInfo.transform.name == buttons[i].name)
 				{
-					array[i].GetComponent<ButtonState>().TouchDown();
+					buttons[i].GetComponent<ButtonState>().TouchDown();
 					break;
 				}
 			}
@@ -107,11 +107,11 @@ public class LevelSelectionController : MonoBehaviour
 		RaycastHit hitInfo;
 		if (Physics.Raycast(ray, out hitInfo, 1000f) && hitInfo.transform.tag == "Button" && hitInfo.transform.GetComponent<ButtonState>().m_bPressed)
 		{
-			int num;
-			int.TryParse(hitInfo.transform.name, out num);
-			if (num > 0)
+			int levelNumber;
+			int.TryParse(hitInfo.transform.name, out levelNumber);
+			if (levelNumber > 0)
 			{
-				PlayerPrefs.SetInt("selectedlevel", num);
+				PlayerPrefs.SetInt("selectedlevel", levelNumber);
 				PlayerPrefs.Flush();
 				Application.LoadLevel("GamePlay");
 			}
@@ -120,19 +120,19 @@ public class LevelSelectionController : MonoBehaviour
 				Application.LoadLevel("GamePlay");
 			}
 		}
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			array[i].GetComponent<ButtonState>().TouchUp();
+			buttons[i].GetComponent<ButtonState>().TouchUp();
 		}
 	}
 
 	private void TouchCanceled(Vector3 position)
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			array[i].GetComponent<ButtonState>().TouchUp();
+			buttons[i].GetComponent<ButtonState>().TouchUp();
 		}
 	}
 }

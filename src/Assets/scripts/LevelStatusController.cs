@@ -20,12 +20,12 @@ public class LevelStatusController : MonoBehaviour
 	{
 		if (!m_bIsFailed)
 		{
-			int @int = PlayerPrefs.GetInt("CurrentLevel", 1);
-			int int2 = PlayerPrefs.GetInt("CurrentStars", 0);
+			int currentLevel = PlayerPrefs.GetInt("CurrentLevel", 1);
+			int stars = PlayerPrefs.GetInt("CurrentStars", 0);
 			m_star1.renderer.material = new Material(m_star1.renderer.material);
 			m_star2.renderer.material = new Material(m_star1.renderer.material);
 			m_star3.renderer.material = new Material(m_star1.renderer.material);
-			switch (int2)
+			switch (stars)
 			{
 			case 1:
 				m_star1.renderer.material = new Material(m_star1.renderer.material);
@@ -97,8 +97,8 @@ public class LevelStatusController : MonoBehaviour
 		RaycastHit hitInfo;
 		if (Physics.Raycast(ray, out hitInfo, 1000f) && hitInfo.transform.tag == "Button")
 		{
-			ButtonState component = hitInfo.transform.GetComponent<ButtonState>();
-			component.TouchDown();
+			ButtonState buttonState = hitInfo.transform.GetComponent<ButtonState>();
+			buttonState.TouchDown();
 			if (SoundManager.IsSoundEnabled())
 			{
 				AudioSource.PlayClipAtPoint(m_buttonAudioClip, new Vector3(0f, 0f, Camera.main.transform.position.z));
@@ -112,8 +112,8 @@ public class LevelStatusController : MonoBehaviour
 		RaycastHit hitInfo;
 		if (Physics.Raycast(ray, out hitInfo, 1000f) && hitInfo.transform.tag == "Button")
 		{
-			ButtonState component = hitInfo.transform.GetComponent<ButtonState>();
-			if (component.m_bPressed)
+			ButtonState buttonState = hitInfo.transform.GetComponent<ButtonState>();
+			if (buttonState.m_bPressed)
 			{
 				if (hitInfo.transform.name == "MenuButton")
 				{
@@ -129,41 +129,41 @@ public class LevelStatusController : MonoBehaviour
 				}
 				if (hitInfo.transform.name == "NextButton")
 				{
-					int @int = PlayerPrefs.GetInt("selectedlevel", 1);
-					@int++;
-					if (@int > 30)
+					int selectedLevel = PlayerPrefs.GetInt("selectedlevel", 1);
+					selectedLevel++;
+					if (selectedLevel > 30)
 					{
 						AdsPlugin.Instance.ShowInterstitial();
 						Application.LoadLevel("LevelSelection");
 						return;
 					}
-					PlayerPrefs.SetInt("selectedlevel", @int);
+					PlayerPrefs.SetInt("selectedlevel", selectedLevel);
 					PlayerPrefs.Flush();
 					Application.LoadLevel("GamePlay");
 					return;
 				}
 			}
 		}
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			ButtonState component2 = array[i].GetComponent<ButtonState>();
-			if (component2 != null)
+			ButtonState buttonState = buttons[i].GetComponent<ButtonState>();
+			if (buttonState != null)
 			{
-				component2.TouchUp();
+				buttonState.TouchUp();
 			}
 		}
 	}
 
 	private void TouchCanceled(Vector3 position)
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			ButtonState component = array[i].GetComponent<ButtonState>();
-			if (component != null)
+			ButtonState buttonState = buttons[i].GetComponent<ButtonState>();
+			if (buttonState != null)
 			{
-				component.TouchUp();
+				buttonState.TouchUp();
 			}
 		}
 	}

@@ -67,9 +67,9 @@ public class LevelsController : MonoBehaviour
 
 	private void Start()
 	{
-		int @int = PlayerPrefs.GetInt("LevelsPack", 1);
-		int int2 = PlayerPrefs.GetInt("CurrentLevel", 1);
-		switch (@int)
+		int levelsPack = PlayerPrefs.GetInt("LevelsPack", 1);
+		int currentLevel = PlayerPrefs.GetInt("CurrentLevel", 1);
+		switch (levelsPack)
 		{
 		case 1:
 			m_packageTitle.renderer.material.mainTexture = m_beginnerPackageTitleTexture;
@@ -87,9 +87,9 @@ public class LevelsController : MonoBehaviour
 			m_packageTitle.renderer.material.mainTexture = m_outOfBoxPackageTitleTexture;
 			break;
 		}
-		m_completedLevelNumber = PlayerPrefs.GetInt("LevelsCompletedInPack" + @int, 0);
-		Debug.Log("LevelsPack ........... " + @int);
-		Debug.Log("Pack selected ........... LevelsCompletedInPack" + @int);
+		m_completedLevelNumber = PlayerPrefs.GetInt("LevelsCompletedInPack" + levelsPack, 0);
+		Debug.Log("LevelsPack ........... " + levelsPack);
+		Debug.Log("Pack selected ........... LevelsCompletedInPack" + levelsPack);
 		m_currentStartNumber = m_completedLevelNumber / 24 * 24 + 1;
 		m_currentLevelImageGroup = m_levelImages[0];
 		m_otherLevelImageGroup = m_levelImages[1];
@@ -97,23 +97,23 @@ public class LevelsController : MonoBehaviour
 		m_currentLevelImageGroup.transform.position = new Vector3(0f, m_currentLevelImageGroup.transform.position.y, m_currentLevelImageGroup.transform.position.z);
 		for (int i = 0; i < 24; i++)
 		{
-			GameObject gameObject = m_currentLevelImageGroup.transform.Find("Button" + (i + 1)).gameObject;
-			gameObject.renderer.material = new Material(gameObject.renderer.material);
+			GameObject levelButton = m_currentLevelImageGroup.transform.Find("Button" + (i + 1)).gameObject;
+			levelButton.renderer.material = new Material(levelButton.renderer.material);
 			if (m_currentStartNumber + i <= m_maxLevelNumber)
 			{
-				gameObject.GetComponent<LevelButton>().SetText(string.Empty + (m_currentStartNumber + i));
-				gameObject.GetComponent<LevelButton>().m_levelNumber = m_currentStartNumber + i;
+				levelButton.GetComponent<LevelButton>().SetText(string.Empty + (m_currentStartNumber + i));
+				levelButton.GetComponent<LevelButton>().m_levelNumber = m_currentStartNumber + i;
 			}
 			else
 			{
-				gameObject.GetComponent<LevelButton>().SetText("---");
-				gameObject.GetComponent<LevelButton>().m_levelNumber = -1;
+				levelButton.GetComponent<LevelButton>().SetText("---");
+				levelButton.GetComponent<LevelButton>().m_levelNumber = -1;
 			}
-			SetImageForLevelButton(gameObject, m_currentStartNumber + i, m_completedLevelNumber);
+			SetImageForLevelButton(levelButton, m_currentStartNumber + i, m_completedLevelNumber);
 		}
-		GameObject gameObject2 = m_currentLevelImageGroup.transform.Find("LevelsGroupTitle").gameObject;
-		int num = ((m_currentStartNumber + 23 <= 1000) ? (m_currentStartNumber + 23) : 1000);
-		gameObject2.GetComponent<TextMesh>().text = "(" + m_currentStartNumber + "-" + num + ") of " + m_maxLevelNumber;
+		GameObject levelsGroupTitle = m_currentLevelImageGroup.transform.Find("LevelsGroupTitle").gameObject;
+		int lastLevelNumber = ((m_currentStartNumber + 23 <= m_maxLevelNumber) ? (m_currentStartNumber + 23) : m_maxLevelNumber);
+		levelsGroupTitle.GetComponent<TextMesh>().text = "(" + m_currentStartNumber + "-" + lastLevelNumber + ") of " + m_maxLevelNumber;
 	}
 
 	private void LoadNext()
@@ -147,23 +147,23 @@ public class LevelsController : MonoBehaviour
 		m_currentLevelImageGroup.transform.position = new Vector3(0f, m_currentLevelImageGroup.transform.position.y, m_currentLevelImageGroup.transform.position.z);
 		for (int i = 0; i < 24; i++)
 		{
-			GameObject gameObject = m_currentLevelImageGroup.transform.Find("Button" + (i + 1)).gameObject;
-			gameObject.renderer.material = new Material(gameObject.renderer.material);
+			GameObject levelButton = m_currentLevelImageGroup.transform.Find("Button" + (i + 1)).gameObject;
+			levelButton.renderer.material = new Material(levelButton.renderer.material);
 			if (m_currentStartNumber + i <= m_maxLevelNumber)
 			{
-				gameObject.GetComponent<LevelButton>().SetText(string.Empty + (m_currentStartNumber + i));
-				gameObject.GetComponent<LevelButton>().m_levelNumber = m_currentStartNumber + i;
+				levelButton.GetComponent<LevelButton>().SetText(string.Empty + (m_currentStartNumber + i));
+				levelButton.GetComponent<LevelButton>().m_levelNumber = m_currentStartNumber + i;
 			}
 			else
 			{
-				gameObject.GetComponent<LevelButton>().SetText("---");
-				gameObject.GetComponent<LevelButton>().m_levelNumber = -1;
+				levelButton.GetComponent<LevelButton>().SetText("---");
+				levelButton.GetComponent<LevelButton>().m_levelNumber = -1;
 			}
-			SetImageForLevelButton(gameObject, m_currentStartNumber + i, m_completedLevelNumber);
+			SetImageForLevelButton(levelButton, m_currentStartNumber + i, m_completedLevelNumber);
 		}
-		GameObject gameObject2 = m_currentLevelImageGroup.transform.Find("LevelsGroupTitle").gameObject;
-		int num = ((m_currentStartNumber + 23 <= 1000) ? (m_currentStartNumber + 23) : 1000);
-		gameObject2.GetComponent<TextMesh>().text = "(" + m_currentStartNumber + "-" + num + ") of " + m_maxLevelNumber;
+		GameObject levelsGroupTitle = m_currentLevelImageGroup.transform.Find("LevelsGroupTitle").gameObject;
+		int lastLevelNumber = ((m_currentStartNumber + 23 <= m_maxLevelNumber) ? (m_currentStartNumber + 23) : m_maxLevelNumber);
+		levelsGroupTitle.GetComponent<TextMesh>().text = "(" + m_currentStartNumber + "-" + lastLevelNumber + ") of " + m_maxLevelNumber;
 	}
 
 	private void SetImageForLevelButton(GameObject levelButton, int levelNumber, int completedLevelNumber)
@@ -194,7 +194,7 @@ public class LevelsController : MonoBehaviour
 
 	private void OnEnable()
 	{
-		MPServices.Instance.SetDelegateClass(base.name);
+		MPServices.Instance.SetDelegateClass(name);
 	}
 
 	private void Update()
@@ -265,13 +265,13 @@ public class LevelsController : MonoBehaviour
 			{
 				AudioSource.PlayClipAtPoint(m_buttonAudioClip, new Vector3(0f, 0f, Camera.main.transform.position.z));
 			}
-			GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
-			for (int i = 0; i < array.Length; i++)
+			GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
+			for (int i = 0; i < buttons.Length; i++)
 			{
-				if (hitInfo.transform.name == array[i].name)
+				if (hitInfo.transform.name == buttons[i].name)
 				{
-					array[i].GetComponent<ButtonState>().TouchDown();
-					m_button = array[i];
+					buttons[i].GetComponent<ButtonState>().TouchDown();
+					m_button = buttons[i];
 					break;
 				}
 			}
@@ -305,14 +305,14 @@ public class LevelsController : MonoBehaviour
 			}
 			else
 			{
-				LevelButton component = hitInfo.transform.GetComponent<LevelButton>();
-				if (component != null && component.m_levelNumber > 0)
+				LevelButton levelButton = hitInfo.transform.GetComponent<LevelButton>();
+				if (levelButton != null && levelButton.m_levelNumber > 0)
 				{
-					int @int = PlayerPrefs.GetInt("LevelsPack", 1);
-					int int2 = PlayerPrefs.GetInt("CurrentLevel", 1);
-					int int3 = PlayerPrefs.GetInt("LevelsCompletedInPack" + @int, 0);
-					int levelNumber = component.m_levelNumber;
-					if (levelNumber > int3 + 1)
+					int levelsPack = PlayerPrefs.GetInt("LevelsPack", 1);
+					int currentLevel = PlayerPrefs.GetInt("CurrentLevel", 1);
+					int levelsCompleted = PlayerPrefs.GetInt("LevelsCompletedInPack" + levelsPack, 0);
+					int levelNumber = levelButton.m_levelNumber;
+					if (levelNumber > levelsCompleted + 1)
 					{
 						m_bPause = true;
 						UnityEngine.Object.Instantiate(m_lockedScreenPrefab, m_lockedScreenPrefab.transform.position, m_lockedScreenPrefab.transform.rotation);
@@ -325,28 +325,28 @@ public class LevelsController : MonoBehaviour
 						Invoke("StartGamePlay", 0.2f);
 						UnityEngine.Object.Instantiate(m_loadingScreenPrefab, m_loadingScreenPrefab.transform.position, m_loadingScreenPrefab.transform.rotation);
 					}
-					if ((bool)m_button)
+					if (m_button)
 					{
 						m_button.GetComponent<ButtonState>().TouchUp();
 					}
 				}
 			}
 		}
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			array[i].GetComponent<ButtonState>().TouchUp();
+			buttons[i].GetComponent<ButtonState>().TouchUp();
 		}
 	}
 
 	private void TouchCanceled(Vector3 position)
 	{
-		GameObject[] array = GameObject.FindGameObjectsWithTag("Button");
-		for (int i = 0; i < array.Length; i++)
+		GameObject[] buttons = GameObject.FindGameObjectsWithTag("Button");
+		for (int i = 0; i < buttons.Length; i++)
 		{
-			array[i].GetComponent<ButtonState>().TouchUp();
+			buttons[i].GetComponent<ButtonState>().TouchUp();
 		}
-		if ((bool)m_button)
+		if (m_button)
 		{
 			m_button.GetComponent<ButtonState>().TouchUp();
 		}
