@@ -134,7 +134,7 @@ public class GameController : MonoBehaviour, LevelInfo
 		
 		for (int i = 0; i < m_matrix.Length; i++)
 		{
-			m_matrix[i] = new int[7];
+			m_matrix[i] = new int[m_matrixSize];
 		}
 		
 		// Setting useful game specfic setting and debug settings
@@ -1724,9 +1724,9 @@ public class GameController : MonoBehaviour, LevelInfo
 	
 	private void ResetMatrix()
 	{
-		for (int i = 0; i < 7; i++)
+		for (int i = 0; i < m_matrixSize; i++)
 		{
-			for (int j = 0; j < 7; j++)
+			for (int j = 0; j < m_matrixSize; j++)
 			{
 				m_matrix[i][j] = 0;
 			}

@@ -29,9 +29,9 @@ public class LevelGroupParameters : MonoBehaviour
 	public void CreateStarsForLevel(int level)
 	{
 		
-		m_Star1 = (GameObject)(GameObject)Object.Instantiate(m_StarObj1, new Vector3(m_StarObj1.transform.position.x, m_StarObj1.transform.position.y+0.5f-level*2, m_StarObj1.transform.position.z), m_StarObj1.transform.rotation);
-		m_Star2 = (GameObject)(GameObject)Object.Instantiate(m_StarObj2, new Vector3(m_StarObj2.transform.position.x, m_StarObj2.transform.position.y+0.5f-level*2, m_StarObj2.transform.position.z), m_StarObj2.transform.rotation);
-		m_Star3 = (GameObject)(GameObject)Object.Instantiate(m_StarObj3, new Vector3(m_StarObj3.transform.position.x, m_StarObj3.transform.position.y+0.5f-level*2, m_StarObj3.transform.position.z), m_StarObj3.transform.rotation);
+		m_Star1 = (GameObject)Object.Instantiate(m_StarObj1, new Vector3(m_StarObj1.transform.position.x, m_StarObj1.transform.position.y+0.5f-level*2, m_StarObj1.transform.position.z), m_StarObj1.transform.rotation);
+		m_Star2 = (GameObject)Object.Instantiate(m_StarObj2, new Vector3(m_StarObj2.transform.position.x, m_StarObj2.transform.position.y+0.5f-level*2, m_StarObj2.transform.position.z), m_StarObj2.transform.rotation);
+		m_Star3 = (GameObject)Object.Instantiate(m_StarObj3, new Vector3(m_StarObj3.transform.position.x, m_StarObj3.transform.position.y+0.5f-level*2, m_StarObj3.transform.position.z), m_StarObj3.transform.rotation);
 	}
 	
 	// Update is called once per frame

@@ -48,7 +48,7 @@ public class SpriteSheetAnimation : MonoBehaviour {
 
 	private void createOffsetsAndSizes(){
 		// get the TextureAtlas from the BackWork object that gets loaded first before anything else happens in the scene
-        BackWork oBackWork = GameObject.Find("BackWork").GetComponent<BackWork>() as BackWork;
+        BackWork oBackWork = GameObject.Find("BackWork").GetComponent<BackWork>();
         this.textureAtlasSize = oBackWork.GetMetaDataFor(atlasFilePath);
 
 		foreach (string fileName in this.imageFileName) {
